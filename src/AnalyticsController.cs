@@ -1,0 +1,23 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// Static logging entry points; all of them currently do nothing.
+/// </summary>
+public class AnalyticsController
+{
+    public static void LogEvent(string categoryName, string parameterName, string parameterValue)
+    {
+    }
+
+    public static void LogEvent(string categoryName, string parameterName, float parameterValue)
+    {
+    }
+
+    public static void LogEventToAppMetrica(string message, List<string> parameters = null)
+    {
+    }
+
+    private void ExampleEvents()
+    {
+    }
+}

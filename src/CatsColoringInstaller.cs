@@ -1,0 +1,14 @@
+using UnityEngine;
+using Zenject;
+
+public class CatsColoringInstaller : MonoInstaller<CatsColoringInstaller>
+{
+    public override void InstallBindings()
+    {
+		// Project-wide bindings; NonLazy starts the reporter as soon as the context is built.
+		Container.Bind<GameData>().AsSingle();
+        Container.Bind<ColoringsConfigHolder>().FromScriptableObjectResource("Configs/ColoringsConfig").AsSingle();
+        Container.BindInterfacesAndSelfTo<AppTimerCounterReporter>().AsSingle().NonLazy();
+        Container.Bind<InvokeMicroService>().FromNewComponentOnNewGameObject().AsSingle();
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ColoringCancelPaintButton : AbstractButton
+{
+    protected override void ButtonAction()
+    {
+
+    }
+}

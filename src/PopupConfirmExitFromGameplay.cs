@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Exit confirmation popup relying entirely on the base popup window.
+/// </summary>
+public class PopupConfirmExitFromGameplay : PopupScreenWindow {
+
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class PopupVotingSendButton : AbstractButton
+{
+    [SerializeField] PopupVoting _popupVoting;
+
+    protected override void ButtonAction()
+    {
+        _popupVoting.SendButtonPressed();
+    }
+}
