@@ -11,6 +11,6 @@ public class RateOpener : AbstractButton
 	protected override void ButtonAction()
     {
 		// Shows the Push popup with an action that loads the coloring chooser level.
-		_popupManager.ShowPopup(PopupId.Push, null, new Action(() => { _levelChanger.StartLoadLevel(LevelId.ColoringChoose); }));
+		_popupManager.ShowPopup(PopupId.Push, null, new Action(() => { _levelChanger.StartLoadLevel(LevelId.ColoringChoose, true); }));
     }
 }
