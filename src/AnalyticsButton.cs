@@ -33,5 +33,6 @@ public class AnalyticsButton : MonoBehaviour
 
     private void SendYMAnalytics()
     {
+        AnalyticsEventSender.LogEventToAppMetrica(category, new List<string>(steps));
     }
 }

@@ -17,7 +17,7 @@ public class GlobalInstaller : MonoInstaller<GlobalInstaller>
         Container.BindInterfacesAndSelfTo<FreeContentService>().AsSingle();
 
         // The push controller needs a GameObject because it is a component.
-        Container.BindInterfacesAndSelfTo<ColoringPushController>().FromNewComponentOnNewGameObject().AsSingle();
+        Container.BindInterfacesAndSelfTo<ColoringPushController>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
         Container.BindInterfacesAndSelfTo<ColoringPushRequestChecker>().AsSingle().NonLazy();
         Container.BindInterfacesAndSelfTo<ColoringRateRequestChecker>().AsSingle().NonLazy();
         Container.BindInterfacesTo<NeverSleepScreen>().AsSingle().NonLazy();

@@ -26,6 +26,7 @@ public class PopupWin : PopupScreenWindow
     private void Start()
     {
         StartCoroutine(MiuMiu());
+        _fruites.ForEach(FruitsMove);
     }
 
     IEnumerator MiuMiu()

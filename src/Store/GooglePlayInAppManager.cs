@@ -7,7 +7,7 @@ namespace Store
     /// </summary>
     public class GooglePlayInAppManager : UnityIAPManager
     {
-        protected virtual ConfigurationBuilder GetConfigurationBuilder()
+        protected override ConfigurationBuilder GetConfigurationBuilder()
         {
             // Products are built by the base builder, then the Google Play public key is set to an
             // empty string.

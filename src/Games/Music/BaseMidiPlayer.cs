@@ -174,9 +174,9 @@ namespace Games.Music {
         }
 
         private IEnumerator VoicePlayerLoop(string voiceName, SoundVoice voice, float division, bool mainVoice = false) {
-            // Waits at the start until endPlayTime is in the future; in autostart mode endPlayTime
-            // is not set by PrepearePlayer.
-            while(DateTime.Now > endPlayTime) {
+            // In manual mode, waits at the start until endPlayTime is in the future; autostart and
+            // Play() leave manual mode and start at once.
+            while(_manualMode && DateTime.Now > endPlayTime) {
                 yield return new WaitForEndOfFrame();
             }
             
