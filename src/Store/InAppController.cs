@@ -23,6 +23,12 @@ namespace Store
         public event System.Action<InAppProduct> OnPurchaseSuccesses;
         public event System.Action OnPurchaseCancel;
 
+        void Start()
+        {
+            // Connects to the store once, when the store controller starts.
+            _inAppManager.Connection();
+        }
+
         void OnEnable()
         {
             // Handlers are attached only while enabled, so the store screen is not toggled while
