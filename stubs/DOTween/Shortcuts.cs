@@ -251,48 +251,12 @@ namespace DG.Tweening
         internal static float Len(Vector3 a) => (float)Math.Sqrt(a.x * a.x + a.y * a.y + a.z * a.z);
     }
 
-    /// <summary>Quaternion helpers with the engine's convention: euler angles in degrees, applied z, then x, then y.</summary>
+    /// <summary>Rotation helpers on the engine's quaternion math (euler angles in degrees).</summary>
     internal static class Rot
     {
-        const double Deg = Math.PI / 180;
-
-        internal static Quaternion Euler(float[] e)
-        {
-            double hx = e[0] * Deg / 2, hy = e[1] * Deg / 2, hz = e[2] * Deg / 2;
-            var qx = new Quaternion((float)Math.Sin(hx), 0, 0, (float)Math.Cos(hx));
-            var qy = new Quaternion(0, (float)Math.Sin(hy), 0, (float)Math.Cos(hy));
-            var qz = new Quaternion(0, 0, (float)Math.Sin(hz), (float)Math.Cos(hz));
-            return Mul(Mul(qy, qx), qz);
-        }
-
-        internal static Quaternion Mul(Quaternion a, Quaternion b) => new Quaternion(
-            a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
-            a.w * b.y - a.x * b.z + a.y * b.w + a.z * b.x,
-            a.w * b.z + a.x * b.y - a.y * b.x + a.z * b.w,
-            a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
-
-        /// <summary>Euler angles (degrees, 0..360) of a rotation, the inverse of Euler.</summary>
-        internal static float[] ToEuler(Quaternion q)
-        {
-            double x = q.x, y = q.y, z = q.z, w = q.w;
-            double n = x * x + y * y + z * z + w * w;
-            if (n < 1e-12) return new float[3];
-            double s = 2 / n;
-            double m12 = s * (y * z - w * x), m02 = s * (x * z + w * y), m22 = 1 - s * (x * x + y * y);
-            double m10 = s * (x * y + w * z), m11 = 1 - s * (x * x + z * z), m00 = 1 - s * (y * y + z * z), m20 = s * (x * z - w * y);
-            double ax, ay, az;
-            if (Math.Abs(m12) < 0.99999)
-            {
-                ax = Math.Asin(-m12); ay = Math.Atan2(m02, m22); az = Math.Atan2(m10, m11);
-            }
-            else
-            {
-                ax = m12 < 0 ? Math.PI / 2 : -Math.PI / 2; ay = Math.Atan2(-m20, m00); az = 0;
-            }
-            return new[] { Wrap(ax / Deg), Wrap(ay / Deg), Wrap(az / Deg) };
-        }
-
-        static float Wrap(double a) { a %= 360; if (a < 0) a += 360; return (float)a; }
+        internal static Quaternion Euler(float[] e) => Quaternion.Euler(V3.Make(e));
+        internal static Quaternion Mul(Quaternion a, Quaternion b) => a * b;
+        internal static float[] ToEuler(Quaternion q) => V3.Arr(q.eulerAngles);
 
         /// <summary>Shortest signed angle from a to b, in (-180, 180].</summary>
         internal static float DeltaAngle(float a, float b)
