@@ -7,7 +7,7 @@ using static Host.Parts;
 
 namespace Host
 {
-    // The ColoringChoose scene: the island pager with a play button per island, settings and close-app buttons, music.
+    // The ColoringChoose scene: the island pager with a play button per island, settings, reminders and close-app buttons, music.
     public static class ChooseScene
     {
         private const float PageOffset = -20.48f;   // the pager's step: island N sits at x = N * 20.48
@@ -27,13 +27,15 @@ namespace Host
                 cameraObject.AddComponent<tk2dUICamera>();
                 Obj("UIManager").AddComponent<tk2dUIManager>();
 
-                var ui = Obj("UI");
-                Add<PopupOpenButton>(Button("SettingsButton", ui, 12, 6.3f, "btn_settings"), ("_popupId", PopupId.Settings));
-                var close = Button("CloseAppButton", ui, -12, 6.3f, "btn_close_app");
+                var ui = Obj("UI");   // within the view of a 4:3 screen too (half width 10.24)
+                Add<PopupOpenButton>(Button("SettingsButton", ui, 9.5f, 6.3f, "btn_settings"), ("_popupId", PopupId.Settings));
+                var close = Button("CloseAppButton", ui, -9.5f, 6.3f, "btn_close_app");
                 close.AddComponent<CloseAppButton>();
                 Add<ZenjectBinding>(close, ("Components", new Component[] { close.GetComponent<tk2dUIItem>() }), ("Identifier", "CloseAppButton"));
-                var left = Button("LeftArrow", ui, -12, 0, "arrow_left");
-                var right = Button("RightArrow", ui, 12, 0, "arrow_right");
+                // Asks about reminders (the push request popup); its answer brings the player back to this chooser.
+                Button("RemindersButton", ui, -9.5f, -6.3f, "btn_reminders").AddComponent<RateOpener>();
+                var left = Button("LeftArrow", ui, -9.5f, 0, "arrow_left");
+                var right = Button("RightArrow", ui, 9.5f, 0, "arrow_right");
 
                 var islands = Obj("Islands");
                 var scroll = Add<SoftClosingScroll>(islands, ("_camera", cam), ("_TK2DCamera", cameraObject.GetComponent<tk2dCamera>()),

@@ -40,7 +40,7 @@ namespace Host
             var kiteArt = Obj("Art", kite.gameObject);
             var kiteClip = Add<Animation>(kiteArt);
             kiteClip.clip = new AnimationClip { name = "kite" };
-            Stages(kite, Stage(kite, "Main", Sprite(kiteArt, "Body")), Stage(kite, "Tail", Sprite(kiteArt, "Tail", -0.5f, -1.5f)));
+            Stages(kite, Stage(kite, "Main", Sprite(kiteArt, "Body")), Stage(kite, "Second", Sprite(kiteArt, "Tail", -0.5f, -1.5f)));
             Add<KiteAnimController>(kiteArt, ("ColoringGroup", kite), ("amplitude", 0.5f), ("time", 1f), ("anim", kiteClip));
 
             var butterfly = Picture(s1, "Butterfly", 0, 0);
@@ -160,7 +160,7 @@ namespace Host
                 ("way", Points(root, "PlayerWay", (1.5f, 0.5f), (1, 1.2f))));
 
             var basket = Picture(s4, "Basket", 7, 1);
-            Stages(basket, Stage(basket, "Main", Sprite(basket.gameObject, "Wicker")), Stage(basket, "Fruits", Sprite(basket.gameObject, "Apples", 0, 0.5f)));
+            Stages(basket, Stage(basket, "Main", Sprite(basket.gameObject, "Wicker")), Stage(basket, "Second", Sprite(basket.gameObject, "Apples", 0, 0.5f)));
 
             var car = Add<PicnicCarController>(carGo,
                 ("cargo", new List<SpriteGroup> { cargo }), ("outCargo", new List<SpriteGroup> { blanket }), ("staticCargo", new List<SpriteGroup> { rack }),

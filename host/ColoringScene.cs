@@ -73,6 +73,9 @@ namespace Host
                     ("_bubbleFree", _bubbleFree.GetComponent<ColoringPickGroupButton>()),
                     ("_bubbleAds", _bubbleAds.GetComponent<ColoringPickGroupButton>()),
                     ("_bubbleInApp", _bubbleInApp.GetComponent<ColoringPickGroupButton>()));
+                // Its RequireComponent puts a ColoringController beside it; the coloring's own one comes from
+                // the prefab, so this one is left unchecked in the inspector (it never gets its bindings).
+                coloring.GetComponent<ColoringController>().enabled = false;
                 Bind(game);
                 context.Install();
             }

@@ -41,7 +41,7 @@ namespace Host
 
             // Screen 1: the street in front of the shop.
             var awning = Picture(s1, "Awning", 0, 3);
-            Stages(awning, Stage(awning, "Main", Sprite(awning.gameObject, "Stripes")), Stage(awning, "Fringe", Sprite(awning.gameObject, "Fringe", 0, -0.8f)));
+            Stages(awning, Stage(awning, "Main", Sprite(awning.gameObject, "Stripes")), Stage(awning, "Second", Sprite(awning.gameObject, "Fringe", 0, -0.8f)));
 
             var showcase = Picture(s1, "Showcase", -4, -1);
             Stages(showcase, Stage(showcase, "Main", Sprite(showcase.gameObject, "Frame"), Sprite(showcase.gameObject, "Cakes", 0, -0.3f)));
@@ -69,7 +69,7 @@ namespace Host
             var cashbox = Picture(s3, "Cashbox", -3, -1);
             Stages(cashbox, Stage(cashbox, "Main", Sprite(cashbox.gameObject, "Box"), Sprite(cashbox.gameObject, "Keys", 0, 0.4f)));
             var cake = Picture(s3, "Cake", 3, -1);
-            Stages(cake, Stage(cake, "Main", Sprite(cake.gameObject, "Sponge")), Stage(cake, "Cream", Sprite(cake.gameObject, "Cream", 0, 0.5f)));
+            Stages(cake, Stage(cake, "Main", Sprite(cake.gameObject, "Sponge")), Stage(cake, "Second", Sprite(cake.gameObject, "Cream", 0, 0.5f)));
             var vase = Picture(s3, "Vase", 0, 3);
             Stages(vase, Stage(vase, "Main", Sprite(vase.gameObject, "Pot"), Sprite(vase.gameObject, "Flowers", 0, 0.6f)));
             var candles = Picture(s3, "Candles", 6, 3);

@@ -24,11 +24,13 @@ namespace Host
         private readonly Stopwatch _clock = new Stopwatch();
         private double _lastFrame;
         private bool _quit;
+        private bool _paused;
 
         public bool Quit => _quit || Engine.QuitRequested;
 
         // Starts the game as the device would: the project context and the first scene, then one frame.
-        public void Start(string dataDir)
+        // The screen is 1920x1080 unless another size is given (e.g. 1024x768 for a 4:3 tablet).
+        public void Start(string dataDir, int screenWidth = 1920, int screenHeight = 1080)
         {
             Engine.Reset();
             if (_sink != null) Engine.Printed -= _sink;
@@ -38,7 +40,7 @@ namespace Host
             Directory.CreateDirectory(dataDir);
             Application.persistentDataPath = dataDir;
             Resources.RootPath = Path.Combine(AppContext.BaseDirectory, "Resources");
-            Screen.SetResolution(1920, 1080, true);
+            Screen.SetResolution(screenWidth, screenHeight, true);
             Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 
             ProjectSetup.RegisterPrefabs();
@@ -62,18 +64,20 @@ namespace Host
 
         public GameObject Find(string path) => Engine.FindPath(path);
 
-        // One frame; its deltaTime is the real time since the previous one.
+        // One frame; its deltaTime is the real time since the previous one. None while the app is in the background.
         public void Frame()
         {
+            if (_paused) return;
             var now = _clock.Elapsed.TotalSeconds;
             var dt = (float)Math.Max(now - _lastFrame, 0.0001);
             _lastFrame = now;
             Engine.RunFrame(dt);
         }
 
-        // Frames at about 60 per second for the given real time (at least one).
+        // Frames at about 60 per second for the given real time (at least one); in the background only time passes.
         public void Wait(float seconds)
         {
+            if (_paused) { Thread.Sleep(TimeSpan.FromSeconds(seconds)); return; }
             var end = _clock.Elapsed.TotalSeconds + seconds;
             do
             {
@@ -113,8 +117,19 @@ namespace Host
                     Engine.Print("[host] network " + (arg == "off" ? "off" : "on"));
                     Frame();
                     break;
-                case "pause": Engine.SendApplicationPause(true); Frame(); break;
-                case "resume": Engine.SendApplicationPause(false); Frame(); break;
+                case "pause":
+                    if (_paused) return;
+                    Engine.SendApplicationPause(true);
+                    _paused = true;
+                    return;
+                case "resume":
+                    if (!_paused) return;
+                    // The time away is no frame's time: the next frame counts from now.
+                    _paused = false;
+                    _lastFrame = _clock.Elapsed.TotalSeconds;
+                    Engine.SendApplicationPause(false);
+                    Frame();
+                    break;
                 case "wait": Wait(args.Length > 0 ? Num(args[0]) : 1f); return;
                 case "look": Look(arg); return;
                 case "quit": _quit = true; return;

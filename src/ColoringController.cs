@@ -387,11 +387,12 @@ public class ColoringController : MonoBehaviour
             if (currentScreenIndex >= _screens.Count - 1) return;
             // The screen is switched right away, before the transition ends, so
             // ScrenTransitionComplete enters the new one.
-            _currentScreen.MoveToNextScreen(ScrenTransitionComplete);
-
+            var previousScreen = _currentScreen;
             if (_screens.Count > currentScreenIndex + 1)
                 _currentScreen = _screens[currentScreenIndex + 1];
             else _currentScreen = null;
+
+            previousScreen.MoveToNextScreen(ScrenTransitionComplete);
 
         }
 

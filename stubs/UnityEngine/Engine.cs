@@ -296,18 +296,19 @@ namespace UnityEngine
         public static IEnumerable<GameObject> Roots() => Live().Where(g => g.tr.par == null && !g.asset);
         public static bool IsDontDestroyOnLoad(GameObject go) => go != null && go.tr.root.go.ddol;
 
+        // By names joined with '/', inactive objects included; where names repeat, an active match wins.
         public static GameObject FindPath(string path)
         {
             var parts = path.Trim('/').Split('/');
-            Transform Descend(Transform t, int i)
+            var found = new List<GameObject>();
+            void Descend(Transform t, int i)
             {
-                if (i == parts.Length) return t;
-                foreach (var k in t.kids) if (k.go.RawName == parts[i]) { var r = Descend(k, i + 1); if (r != null) return r; }
-                return null;
+                if (i == parts.Length) { found.Add(t.go); return; }
+                foreach (var k in t.kids) if (k.go.RawName == parts[i]) Descend(k, i + 1);
             }
             foreach (var root in Roots())
-                if (root.RawName == parts[0]) { var r = Descend(root.tr, 1); if (r != null) return r.go; }
-            return null;
+                if (root.RawName == parts[0]) Descend(root.tr, 1);
+            return found.Find(g => g.activeInHierarchy) ?? (found.Count > 0 ? found[0] : null);
         }
         public static string PathOf(GameObject go)
         {
