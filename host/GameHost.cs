@@ -58,6 +58,7 @@ namespace Host
 
             _clock.Restart();
             _lastFrame = 0;
+            _paused = false;
             Engine.LoadSceneNow(nameof(LevelId.ColoringChoose));
             Frame();
         }
@@ -97,6 +98,11 @@ namespace Host
             var verb = space < 0 ? line : line.Substring(0, space);
             var arg = space < 0 ? "" : line.Substring(space + 1).Trim();
             var args = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (_paused && (verb == "tap" || verb == "swipe" || verb == "key" || verb == "type" || verb == "dialog"))
+            {
+                Engine.Print("[host] the app is in the background: `resume` first");
+                return;
+            }
             switch (verb)
             {
                 case "tap": Tap(arg); break;

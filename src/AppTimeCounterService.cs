@@ -23,7 +23,11 @@ public class AppTimeCounterService : MonoBehaviour, IInitializable
     {
         _lastSessionTimer = new SerializedPrefsFloat("Common.LastSessionTimer", 0f);
         _totalSessionTimer = new SerializedPrefsFloat("Common.TotalSessionTimer", 0f);
+    }
 
+    // The saved session is reported at the first frame, once every listener has subscribed in Initialize.
+    private void Start()
+    {
         // Times of 1 second or less are treated as no previous session and not reported.
         if (_lastSessionTimer.Value > 1f)
         {

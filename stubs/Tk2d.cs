@@ -204,14 +204,24 @@ public class tk2dUIItem : MonoBehaviour
     // the hierarchy or its collider is disabled. Press and release are each logged on exception.
     public bool HostTap()
     {
+        if (!HostPress()) return false;
+        HostRelease();
+        return true;
+    }
+
+    // Host: a finger put down on this item (taken under the same rules as a tap) and held, e.g. for a drag;
+    // HostRelease lifts it.
+    public bool HostPress()
+    {
         var manager = tk2dUIManager.Instance;
         if (manager == null || !manager.InputEnabled || !gameObject.activeInHierarchy) return false;
         var hitArea = GetComponent<Collider>();
         if (hitArea != null && !hitArea.enabled) return false;
         Engine.Safe(Press);
-        Engine.Safe(ReleaseInside);
         return true;
     }
+
+    public void HostRelease() => Engine.Safe(ReleaseInside);
 
     private void Press()
     {
