@@ -41,7 +41,9 @@ namespace Host
             Application.persistentDataPath = dataDir;
             Resources.RootPath = Path.Combine(AppContext.BaseDirectory, "Resources");
             Screen.SetResolution(screenWidth, screenHeight, true);
-            Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+            // COLORING_NETWORK=off: the device starts without a connection.
+            Application.internetReachability = Environment.GetEnvironmentVariable("COLORING_NETWORK") == "off"
+                ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
 
             ProjectSetup.RegisterPrefabs();
             Popups.RegisterPrefabs();

@@ -172,7 +172,12 @@ namespace Host
         {
             var (root, window, _) = Window<PopupFullVersion>("PopupFullVersion", "FullVersion.Title");
             Label("Body", window, 0, 1.5f, "FullVersion.Body");
-            BuyButton(window, 0, -2);
+            BuyButton(window, -3, -2);
+            // The same offer priced per day over a year.
+            var subscribe = Button("SubscribeButton", window, 3, -2, "btn_subscribe");
+            Add<InAppPurchaseSubscribeButton>(subscribe, ("_productType", InAppProduct.FullVersion),
+                ("_priceTextMeshes", new List<TextMeshPro> { Text("Price", subscribe, 0, -1.2f, "") }), ("_monthCount", 12),
+                ("_pricePerDayLabel", Obj("PricePerDay", subscribe, 0, -2).AddComponent<tk2dTextMesh>()));
             var restore = Button("RestoreButton", window, 0, -4.5f, "btn_restore");
             Label("Label", restore, 0, 0, "FullVersion.Restore");
             restore.AddComponent<InAppRestorePurchasesButton>();

@@ -45,6 +45,8 @@ namespace UnityEngine
         // ---- reset ----
         public static void Reset()
         {
+            // As when Unity quits, enabled behaviours get OnDisable first: handlers they added to static events go with them.
+            foreach (var mb in behaviours.ToArray()) if (mb.onEnabled && mb.IsAlive) { mb.onEnabled = false; Call(mb, "OnDisable"); }
             foreach (var g in objects) { g.destroyed = true; foreach (var c in g.comps) c.destroyed = true; }
             objects.Clear();
             behaviours.Clear();

@@ -1,0 +1,48 @@
+using System;
+using System.IO;
+using System.Linq;
+using Host;
+using TMPro;
+using UnityEngine;
+using Xunit;
+
+// Issue 15: the settings popup's music switch and language choice, kept for the next start.
+public class SettingsTests
+{
+    private const string Settings = "ProjectContext/PopupCamera(Clone)/PopupSettings(Clone)";
+
+    private static AudioSource Music(GameHost host) =>
+        host.Find("ProjectContext/SoundManager").GetComponentsInChildren<AudioSource>()
+            .Single(s => s.isPlaying && s.clip.name.StartsWith("music_menu"));
+
+    [Fact]
+    public void MusicSwitchSilencesMusicAndLanguageChangesLabels()
+    {
+        var dataDir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+        var host = new GameHost();
+        host.Start(dataDir);
+        host.Exec("tap UI/SettingsButton");
+        host.Wait(0.8f);
+        Assert.True(Music(host).volume > 0);
+
+        host.Exec($"tap {Settings}/MusicButton");
+        Assert.Equal(0f, Music(host).volume);
+        Assert.True(host.Find($"{Settings}/MusicButton/Off").activeSelf);
+        Assert.Equal(0, PlayerPrefs.GetInt("IS_MUSIC_ENABLED", 1));
+
+        var label = host.Find("Islands/Picnic/Label").GetComponent<TextMeshPro>();
+        Assert.NotEqual("Пикник", label.text);
+        host.Exec($"tap {Settings}/LanguageButton");
+        host.Wait(1.3f);
+        host.Exec("tap ProjectContext/PopupCamera(Clone)/PopupChooseLanguage(Clone)/Window/Languages/ru");
+        Assert.Equal("Пикник", label.text);
+        Assert.Equal("ru", PlayerPrefs.GetString("LocaliztionCode"));
+
+        PlayerPrefs.Save();   // as the app does when it ends; the next start keeps both choices
+        host = new GameHost();
+        host.Start(dataDir);
+        Assert.Equal(0f, Music(host).volume);
+        Assert.Equal("Пикник", host.Find("Islands/Picnic/Label").GetComponent<TextMeshPro>().text);
+        Assert.DoesNotContain(host.Output, l => l.StartsWith("[exception]") || l.StartsWith("[error]"));
+    }
+}
