@@ -34,6 +34,8 @@ namespace Host
             Stages(frog, Stage(frog, "Main", Sprite(frog.gameObject, "Body")));
             Add<FrogAnimController>(frog.gameObject, ("ColoringGroup", frog), ("blinkingInterval", 2f),
                 ("eyesSprite", Sprite(frog.gameObject, "Eyes", 0, 0.4f)), ("eyeBalls", Sprite(frog.gameObject, "EyeBalls", 0, 0.4f)));
+            // Mirrored to face the meadow (set once its parts exist): its bubble's sign stays upright (ColoringBubbleSign).
+            frog.transform.localScale = new Vector3(-1, 1, 1);
 
             // Two stages: the kite, then its tail.
             var kite = Picture(s1, "Kite", 3, 3);
