@@ -28,7 +28,9 @@ namespace Host
                 Obj("UIManager").AddComponent<tk2dUIManager>();
 
                 var ui = Obj("UI");   // within the view of a 4:3 screen too (half width 10.24)
-                Add<PopupOpenButton>(Button("SettingsButton", ui, 9.5f, 6.3f, "btn_settings"), ("_popupId", PopupId.Settings));
+                var settings = Button("SettingsButton", ui, 9.5f, 6.3f, "btn_settings");
+                Add<PopupOpenButton>(settings, ("_popupId", PopupId.Settings));
+                Add<ButtonPulse>(settings, ("_uiItem", settings.GetComponent<tk2dUIItem>()));
                 var close = Button("CloseAppButton", ui, -9.5f, 6.3f, "btn_close_app");
                 close.AddComponent<CloseAppButton>();
                 Add<ZenjectBinding>(close, ("Components", new Component[] { close.GetComponent<tk2dUIItem>() }), ("Identifier", "CloseAppButton"));
@@ -59,6 +61,7 @@ namespace Host
             var island = Obj(coloring.ToString(), islands, id * -PageOffset, 0);
             Sprite(island, "island_" + coloring);
             var label = Label("Label", island, 0, 4.5f, labelKey);
+            label.gameObject.AddComponent<LabelAnimation>();
 
             var play = Button("PlayButton", island, 0, -3.5f, "btn_play");
             var item = play.GetComponent<tk2dUIItem>();
