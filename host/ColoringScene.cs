@@ -95,6 +95,8 @@ namespace Host
                 ("_showWP", Obj("PreviousShow", ui, -12.5f, -6.6f).transform), ("_hideWP", Obj("PreviousHide", ui, -16f, -6.6f).transform));
             var home = Button<LevelChangerButton>(ui, "HomeButton", -12.5f, 6.6f, ("_levelId", LevelId.ColoringChoose));
             Add<tk2dSprite>(home.gameObject).SetSprite("btn_home");
+            // Leaving a coloring offers an interstitial, in a free version only.
+            home.gameObject.AddComponent<ShowInterstitialButton>();
             Add<ZenjectBinding>(home.gameObject, ("Components", new Component[] { home.GetComponent<tk2dUIItem>() }), ("Identifier", "BackButton"));
             var cancel = Button<ColoringUICancelPaintButton>(ui, "CancelButton", -12.5f, 6.6f);
             Add<tk2dSprite>(cancel.gameObject).SetSprite("btn_cancel");
