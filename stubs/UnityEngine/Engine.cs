@@ -61,6 +61,7 @@ namespace UnityEngine
             Time.Reset();
             Input.Reset();
             Resources.Reset();
+            PlayerPrefs.Save();   // the run that ends keeps its prefs, as when Unity quits
             PlayerPrefs.Reset();
             Application.Reset();
             Screen.Reset();
@@ -185,6 +186,7 @@ namespace UnityEngine
 
         public static void SendApplicationPause(bool paused)
         {
+            if (paused) PlayerPrefs.Save();   // as Unity does when the app goes to the background
             foreach (var mb in behaviours.ToArray())
                 if (mb.IsAlive && mb.awoken && !mb.go.IsAsset) Call(mb, "OnApplicationPause", paused);
         }

@@ -214,7 +214,8 @@ namespace UnityEngine
         internal static void Reset() => values = null;
 
         static T Get<T>(string key, T defaultValue) => Values.TryGetValue(key, out var v) && v is T t ? t : defaultValue;
-        static void Set(string key, object value) { Values[key] = value; Save(); }
+        // Kept in memory; written to the file by Save, as Unity does on Save, on pause and when the app ends.
+        static void Set(string key, object value) { Values[key] = value; }
         public static int GetInt(string key, int defaultValue = 0) => Get(key, defaultValue);
         public static float GetFloat(string key, float defaultValue = 0) => Get(key, defaultValue);
         public static string GetString(string key, string defaultValue = "") => Get(key, defaultValue);
@@ -222,12 +223,12 @@ namespace UnityEngine
         public static void SetFloat(string key, float value) => Set(key, value);
         public static void SetString(string key, string value) => Set(key, value ?? "");
         public static bool HasKey(string key) => Values.ContainsKey(key);
-        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
+        public static void DeleteKey(string key) { Values.Remove(key); }
+        public static void DeleteAll() { Values.Clear(); }
         public static void Save()
         {
             var file = FilePath;
-            if (file == null) return;
+            if (file == null || values == null) return;
             var o = new JObject();
             foreach (var kv in Values) o[kv.Key] = kv.Value is float f ? new JValue((double)f) : JToken.FromObject(kv.Value);
             Directory.CreateDirectory(Path.GetDirectoryName(file));
