@@ -22,7 +22,8 @@ public static class StringExtensions
     /// </summary>
     public static void LogEditor(this string text, Color color)
     {
-        Debug.Log($"<color=#{ToByte(color.r):X2}{ToByte(color.g):X2}{ToByte(color.b):X2}>{text}</color>");
+        Color32 rgb = color;
+        Debug.Log($"<color=#{rgb.r:X2}{rgb.g:X2}{rgb.b:X2}>{text}</color>");
     }
 
     /// <summary>
@@ -38,11 +39,6 @@ public static class StringExtensions
         var chars = text.ToCharArray();
         Array.Reverse(chars);
         return new string(chars);
-    }
-
-    private static int ToByte(float value)
-    {
-        return (int)Math.Round(Math.Max(0f, Math.Min(1f, value)) * 255f);
     }
 }
 
@@ -146,13 +142,7 @@ public static class TK2DExtensions
     public static Tween SetColor(this tk2dBaseSprite sprite, Color color, float time)
     {
         var startColor = sprite.color;
-        return DOTween.To(() => 0f, value => sprite.color = Lerp(startColor, color, value), 1f, time);
-    }
-
-    private static Color Lerp(Color from, Color to, float t)
-    {
-        return new Color(from.r + (to.r - from.r) * t, from.g + (to.g - from.g) * t,
-            from.b + (to.b - from.b) * t, from.a + (to.a - from.a) * t);
+        return DOTween.To(() => 0f, value => sprite.color = Color.LerpUnclamped(startColor, color, value), 1f, time);
     }
 }
 
