@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Localization.Data;
-using Newtonsoft.Json;
 using UnityEngine;
 
 namespace SmartLocalization
@@ -24,7 +23,6 @@ namespace SmartLocalization
     /// </summary>
     public class LanguageManager : MonoBehaviour
     {
-        private const string TextPath = "Localization/Text/{0}";
         private static LanguageManager instance;
 
         static LanguageManager() { Engine.Resetting += () => instance = null; }
@@ -51,20 +49,14 @@ namespace SmartLocalization
 
         public SmartCultureInfo CurrentlyLoadedCulture { get; private set; }
 
-        private static T ReadJson<T>(string code) where T : class
-        {
-            var asset = Resources.Load<TextAsset>(string.Format(TextPath, code));
-            return asset == null ? null : JsonConvert.DeserializeObject<T>(asset.text);
-        }
+        // The project's own language files, read as Localization.LocalizationManager reads them.
+        private static T ReadJson<T>(string code) =>
+            FileManager.LoadConfigFromResources<T>(string.Format(LocalizationConsts.TextLocalizationFolder, code), false);
 
         private void Load()
         {
             var config = ReadJson<LocalizationConfiguration>(LocalizationConsts.TextLocalizationConfigurationFile);
-            if (config == null)
-            {
-                Engine.Print($"[error] SmartLocalization: no {string.Format(TextPath, LocalizationConsts.TextLocalizationConfigurationFile)}");
-                return;
-            }
+            if (config == null) return;   // FileManager has logged the missing file
             supported = config.SupportedLanguages.Select(code => new SmartCultureInfo(code)).ToList();
             LoadLanguage(config.DefaultLanguageCode);
         }
