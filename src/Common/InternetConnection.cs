@@ -44,29 +44,17 @@ public static class InternetConnection
     }
 
     /// <summary>
-    /// The callback runs once when the dialog is closed, by its button or by dismissing it.
+    /// The callback runs when the dialog is closed, by its button or by dismissing it.
     /// </summary>
     public static void ShowLostInternetMessage(LostInternetMessage message, Action callback)
     {
-        var closed = false;
-        Action onClose = () =>
-        {
-            if (closed)
-            {
-                return;
-            }
-
-            closed = true;
-            callback?.Invoke();
-        };
-
         var dialog = new MobileSystemDialog(LanguageManager.Instance.GetTextValue(TitleKey),
             LanguageManager.Instance.GetTextValue(BodyKeyPrefix + message),
             new List<MobileSystemDialogButton>
             {
-                new MobileSystemDialogButton(LanguageManager.Instance.GetTextValue(ButtonKey), onClose)
+                new MobileSystemDialogButton(LanguageManager.Instance.GetTextValue(ButtonKey), callback)
             },
-            onClose);
+            callback);
 
         dialog.Show();
     }
