@@ -143,10 +143,7 @@ namespace Host
         static tk2dCamera Camera(string name, float y)
         {
             var go = Root(name, 0, y, -100);
-            var camera = Add<UnityEngine.Camera>(go);
-            camera.orthographic = true;
-            camera.orthographicSize = Parts.CameraSize;
-            var tk = Add<tk2dCamera>(go);
+            var tk = Parts.Camera(go).GetComponent<tk2dCamera>();
             Add<ZenjectBinding>(go, ("Components", new Component[] { tk }), ("Identifier", name));
             return tk;
         }
