@@ -221,6 +221,9 @@ namespace Host
                     case AudioSource audio when audio.clip != null:
                         line.Append($" | audio {audio.clip.name} vol={F(audio.volume)}{(audio.isPlaying ? " playing" : "")}");
                         break;
+                    case Animator animator when animator.HostState.Length > 0:
+                        line.Append(" | animator " + animator.HostState);
+                        break;
                     case tk2dSpriteAnimator anim when anim.CurrentClipName != null:
                         line.Append($" | anim {anim.CurrentClipName}{(anim.Playing ? " playing" : "")}");
                         break;

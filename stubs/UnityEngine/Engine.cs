@@ -298,7 +298,6 @@ namespace UnityEngine
         }
 
         public static IEnumerable<GameObject> Roots() => Live().Where(g => g.tr.par == null && !g.asset);
-        public static bool IsDontDestroyOnLoad(GameObject go) => go != null && go.tr.root.go.ddol;
 
         // By names joined with '/', inactive objects included; where names repeat, an active match wins.
         public static GameObject FindPath(string path)

@@ -74,14 +74,6 @@ namespace Zenject
 
         public T Resolve<T>() => (T)Find(typeof(T), null, false, null, "Resolve<" + TypeName(typeof(T)) + ">()");
 
-        public T ResolveId<T>(object id) => (T)Find(typeof(T), id, false, null, "ResolveId<" + TypeName(typeof(T)) + ">(" + id + ")");
-
-        public T TryResolve<T>()
-        {
-            var value = Find(typeof(T), null, true, null, "TryResolve");
-            return value == Missing ? default : (T)value;
-        }
-
         // Value for one injection point: an extra argument of that type first, then the container itself,
         // then a list of every binding or the one binding in this container or the nearest parent that has it.
         object Find(Type type, object id, bool optional, List<object> extras, string into)
