@@ -82,6 +82,7 @@ namespace Host
             for (var i = 1; i <= 3; i++)
             {
                 var star = SpriteObj("Step" + i, progress, -2 + 2 * (i - 1), 0, "progress_star");
+                star.GetComponent<tk2dSprite>().color = Color.black;   // a step not yet reached
                 var step = new IslandProgressData();
                 Set(step, "_completeCount", i);
                 Set(step, "_coloredSprites", new List<tk2dSprite> { star.GetComponent<tk2dSprite>() });

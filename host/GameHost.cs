@@ -149,13 +149,13 @@ namespace Host
         private static float Num(string s) =>
             float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out var v) ? v : 0f;
 
-        // A touch (and mouse press) on the object for a frame, released the next frame; its tk2dUIItem takes the tap.
+        // A touch (and mouse press) on the object for a frame, released the next frame; its tk2dUIItem takes the tap when
+        // its collider is the one the touch reaches (see tk2dUIManager.HostHit).
         private void Tap(string path)
         {
             var go = Find(path);
             if (go == null) { Engine.Print("[host] not found: " + path); return; }
-            var cam = tk2dUIManager.Instance != null ? tk2dUIManager.Instance.GetUICameraForControl(go) : Camera.main;
-            Vector2 point = cam != null ? (Vector2)cam.WorldToScreenPoint(go.transform.position) : new Vector2(Screen.width / 2f, Screen.height / 2f);
+            var point = tk2dUIManager.Instance != null ? tk2dUIManager.Instance.HostScreenPoint(go) : new Vector2(Screen.width / 2f, Screen.height / 2f);
             Input.SetTouch(point, TouchPhase.Began);
             var item = go.GetComponent<tk2dUIItem>();
             if (item == null || !item.HostTap()) Engine.Print($"[host] tap {path}: not taken");

@@ -91,17 +91,19 @@ namespace Host
             Switch("SoundButton", 0, SoundGroup.sound);
             Switch("VoiceButton", 4, SoundGroup.voice);
 
-            GameObject Link(string name, float x, float y, string sprite, string key)
+            // A breathing link's sprite is a child with the ButtonBreath: the popup scales the button, the breath its sprite.
+            GameObject Link(string name, float x, float y, string sprite, string key, bool breathes = false)
             {
-                var go = Button(name, root, x, y, sprite);
+                var go = Button(name, root, x, y, breathes ? null : sprite);
+                if (breathes) Add<ButtonBreath>(SpriteObj("Sprite", go, 0, 0, sprite), ("_autoStart", false));
                 texts.Add(Label("Label", go, 0, -1.2f, key));
                 buttons.Add(go.transform);
                 return go;
             }
             Add<PopupOpenButton>(Link("LanguageButton", -6, -1.5f, "btn_language", "Settings.Language"), ("_popupId", PopupId.ChooseLanguage));
-            var rate = Link("RateButton", -2, -1.5f, "btn_rate", "Settings.Rate");
+            var rate = Link("RateButton", -2, -1.5f, "btn_rate", "Settings.Rate", true);
             rate.AddComponent<RateButton>();
-            var moreGames = Link("MoreGamesButton", 2, -1.5f, "btn_more_games", "Settings.MoreGames");
+            var moreGames = Link("MoreGamesButton", 2, -1.5f, "btn_more_games", "Settings.MoreGames", true);
             moreGames.AddComponent<AnotherAppsButton>();
             Link("FeedbackButton", 6, -1.5f, "btn_feedback", "Settings.Feedback").AddComponent<FeedbackButon>();
             var publisher = Link("PublisherButton", 0, -5, "btn_publisher", "Settings.Publisher");
@@ -117,8 +119,8 @@ namespace Host
                 ("_closeButton", close.transform), ("_closeButtonShowTime", 0.5f),
                 ("_authors4x3", authors4x3.transform), ("_authors16x9", authors16x9.transform),
                 ("_buttons", buttons), ("_texts", texts),
-                ("_rateTweener", Add<ButtonBreath>(rate, ("_autoStart", false))),
-                ("_moreGamesTweener", Add<ButtonBreath>(moreGames, ("_autoStart", false))));
+                ("_rateTweener", rate.GetComponentInChildren<ButtonBreath>()),
+                ("_moreGamesTweener", moreGames.GetComponentInChildren<ButtonBreath>()));
             return root;
         }
 

@@ -12,6 +12,7 @@ namespace Host
     public static class Parts
     {
         public const float CameraSize = 7.68f;   // half the view height in world units (1536 px at 100 px per unit)
+        public static readonly Vector3 ScreenCover = new Vector3(6 * CameraSize, 2 * CameraSize, 1);   // a hit area over the whole view (up to 3:1)
 
         public static tk2dSprite Sprite(GameObject go, string spriteName, Color? color = null)
         {
@@ -44,10 +45,10 @@ namespace Host
             return tmp;
         }
 
-        // A tk2d button: sprite, tk2dUIItem and its hit area.
+        // A tk2d button: sprite (none when its name is null), tk2dUIItem and its hit area.
         public static GameObject Button(string name, GameObject parent, float x, float y, string spriteName)
         {
-            var go = SpriteObj(name, parent, x, y, spriteName);
+            var go = spriteName != null ? SpriteObj(name, parent, x, y, spriteName) : Obj(name, parent, x, y);
             go.AddComponent<tk2dUIItem>();
             go.AddComponent<BoxCollider>();
             return go;
@@ -67,6 +68,7 @@ namespace Host
     // The project context (what Zenject's ProjectContext prefab holds) and the prefabs loaded by path.
     public static class ProjectSetup
     {
+        public const int LoadscreenLayer = 9;   // the load screen camera's layer: its blocking collider is seen through it
         private static GameObject _storeScreen, _popupCamera;
 
         public static void RegisterPrefabs()
@@ -105,10 +107,12 @@ namespace Host
         private static GameObject LoadscreenPrefab()
         {
             var root = Prefab("LoadscreenCamera");
-            Parts.Camera(root);
+            Parts.Camera(root).depth = 20;   // drawn over the scene and the popups
+            root.AddComponent<tk2dUICamera>();
             var screen = Obj("Screen", root, 0, 0, 10);
             screen.SetActive(false);
             var blocker = screen.AddComponent<BoxCollider>();
+            blocker.size = Parts.ScreenCover;
             Parts.Sprite(screen, "loadscreen_bg");
             var character = Parts.Sprite(Obj("Character", screen, 0, -1), "loadscreen_char_1");
             Add<LoadScreen>(screen, ("_charSprite", character),
@@ -118,6 +122,7 @@ namespace Host
                 ("_keys", new List<string> { "LoadScreen.Tip1", "LoadScreen.Tip2", "LoadScreen.Tip3" }));
             Add<LoadscreenManager>(root, ("_loadScreenDefaultState", false), ("_screen", screen), ("_collider", blocker),
                 ("LoadScreenShowTime", 0.5f), ("LoadScreenHideTime", 0.5f));
+            root.SetLayerRecursively(LoadscreenLayer);
             return root;
         }
 
@@ -147,10 +152,12 @@ namespace Host
         {
             var root = Prefab("PopupCamera");
             var cam = Parts.Camera(root);
+            cam.depth = 10;   // drawn over the scene
             var uiCamera = root.AddComponent<tk2dUICamera>();
             var dummy = Obj("Dummy", root, 0, 0, 90);
             var dummySprite = Parts.Sprite(dummy, "dummy", new Color(0, 0, 0, 0));
             var dummyCollider = dummy.AddComponent<BoxCollider>();
+            dummyCollider.size = Parts.ScreenCover;
             dummyCollider.enabled = false;
             var popupCamera = Add<PopupCamera>(root, ("camera", cam), ("tk2dCamera", root.GetComponent<tk2dCamera>()),
                 ("tk2dUiCamera", uiCamera), ("dummySprite", dummySprite), ("dummyCollider", dummyCollider));

@@ -118,7 +118,7 @@ public class PopupManager : MonoBehaviour
 		}
 		// Music is lowered to half volume in both branches, including the one that opens after a
 		// delay.
-		SoundManager.ChangeSoundVolume(SoundKeyType.tag, "bgmusic", 0.5f, 0.1f);
+		SoundManager.ChangeSoundVolume(SoundKeyType.tag, SoundManager.MusicTag, 0.5f, 0.1f);
 	}
 
 	public virtual void ClosePopup(Action callback = null)
@@ -252,7 +252,7 @@ public class PopupManager : MonoBehaviour
 		{
 			PopupCamera.HideDummy();
 			PopupCamera.BlockColliderEnabled = false;
-			SoundManager.ChangeSoundVolume(SoundKeyType.tag, "bgmusic", 1f, 0.1f);
+			SoundManager.ChangeSoundVolume(SoundKeyType.tag, SoundManager.MusicTag, 1f, 0.1f);
 		}
 	}
 

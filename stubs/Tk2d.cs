@@ -1,6 +1,7 @@
 // Stand-in for 2D Toolkit (tk2d): sprites, cameras, anchors, UI items and input switch, text mesh, animator. Not tk2d's code; written from this game's callers.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 // The sprite's frame: only its name exists here (no atlas, no geometry).
@@ -176,6 +177,38 @@ public class tk2dUIManager : MonoBehaviour
         }
         return first != null ? first : Camera.main;
     }
+
+    // Host: where a touch on the object lands: its position seen through its UI camera (the screen's middle without one).
+    public Vector2 HostScreenPoint(GameObject go)
+    {
+        var cam = GetUICameraForControl(go);
+        return cam != null ? (Vector2)cam.WorldToScreenPoint(go.transform.position) : new Vector2(Screen.width / 2f, Screen.height / 2f);
+    }
+
+    // Host: the collider a touch at the screen point reaches. UI cameras drawn in front (higher depth) come first; of the
+    // enabled colliders of active objects seen through a camera, the nearest (lowest z) whose box holds the point takes it.
+    // Boxes are not rotated.
+    public Collider HostHit(Vector2 screenPoint)
+    {
+        var colliders = Engine.Roots().SelectMany(root => root.GetComponentsInChildren<Collider>()).Where(c => c.enabled).ToList();
+        var cameras = tk2dUICamera.Enabled.Select(u => u.GetComponent<Camera>()).Where(c => c != null && c.enabled);
+        foreach (var cam in cameras.OrderByDescending(c => c.depth))
+        {
+            var point = cam.ScreenToWorldPoint(screenPoint);
+            var hit = colliders.Where(c => GetUICameraForControl(c.gameObject) == cam && Holds(c, point))
+                .OrderBy(c => c.transform.position.z).FirstOrDefault();
+            if (hit != null) return hit;
+        }
+        return null;
+    }
+
+    private static bool Holds(Collider collider, Vector3 point)
+    {
+        var box = collider as BoxCollider;
+        var centre = collider.transform.TransformPoint(box != null ? box.center : Vector3.zero);
+        var size = Vector3.Scale(box != null ? box.size : Vector3.one, collider.transform.lossyScale);
+        return Mathf.Abs(point.x - centre.x) <= Mathf.Abs(size.x) / 2f && Mathf.Abs(point.y - centre.y) <= Mathf.Abs(size.y) / 2f;
+    }
 }
 
 public class tk2dUIItem : MonoBehaviour
@@ -201,7 +234,8 @@ public class tk2dUIItem : MonoBehaviour
     }
 
     // Host: a tap on this item. Not taken (false) while UI input is off, the object is inactive in
-    // the hierarchy or its collider is disabled. Press and release are each logged on exception.
+    // the hierarchy, or its collider is not the one the touch reaches (disabled, or another lies in front).
+    // Press and release are each logged on exception.
     public bool HostTap()
     {
         if (!HostPress()) return false;
@@ -216,7 +250,7 @@ public class tk2dUIItem : MonoBehaviour
         var manager = tk2dUIManager.Instance;
         if (manager == null || !manager.InputEnabled || !gameObject.activeInHierarchy) return false;
         var hitArea = GetComponent<Collider>();
-        if (hitArea != null && !hitArea.enabled) return false;
+        if (hitArea != null && manager.HostHit(manager.HostScreenPoint(gameObject)) != hitArea) return false;
         Engine.Safe(Press);
         return true;
     }

@@ -21,9 +21,6 @@ namespace UnityEngine.Purchasing
     // The store's answers. Every product costs the same here.
     public static class StandInStore
     {
-        // Only a test sets this: purchases are then paid (ProcessPurchase) instead of declined. Not cleared by Engine.Reset.
-        public static bool PayForTest;
-
         internal const string Price = "2.99 USD", Currency = "USD";
 
         private static int _generation;
@@ -84,7 +81,6 @@ namespace UnityEngine.Purchasing
 
     public class PurchaseEventArgs
     {
-        internal PurchaseEventArgs(Product purchasedProduct) { this.purchasedProduct = purchasedProduct; }
         public Product purchasedProduct { get; }
     }
 
@@ -161,7 +157,7 @@ namespace UnityEngine.Purchasing
 
             public ProductCollection products { get; }
 
-            // Prints `[store] purchase <id>`; next frame: declined, or paid when StandInStore.PayForTest.
+            // Prints `[store] purchase <id>`; next frame: declined (nothing is paid here).
             public void InitiatePurchase(string productId)
             {
                 Engine.Print("[store] purchase " + productId);
@@ -171,8 +167,6 @@ namespace UnityEngine.Purchasing
                     var unknown = new Product(new ProductDefinition(productId, ProductType.Consumable));
                     StandInStore.NextFrame(() => _listener.OnPurchaseFailed(unknown, PurchaseFailureReason.ProductUnavailable));
                 }
-                else if (StandInStore.PayForTest)
-                    StandInStore.NextFrame(() => _listener.ProcessPurchase(new PurchaseEventArgs(product)));
                 else
                     StandInStore.NextFrame(() => _listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined));
             }

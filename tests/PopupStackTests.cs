@@ -1,10 +1,12 @@
 using System;
 using System.IO;
+using System.Linq;
 using Host;
 using UnityEngine;
 using Xunit;
 
-// Issue 14: popups stack, and the device's back key closes the top one or asks to leave the game.
+// Issues 14 and 28: popups stack and block taps behind them, lower the music while open, and the device's back key
+// closes the top one or asks to leave the game.
 public class PopupStackTests
 {
     private const string Popups = "ProjectContext/PopupCamera(Clone)";
@@ -15,9 +17,14 @@ public class PopupStackTests
         var host = new GameHost();
         host.Start(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString()));
         var manager = host.Find(Popups).GetComponent<PopupManager>();
+        var music = host.Find("ProjectContext/SoundManager").GetComponentsInChildren<AudioSource>().Single(a => a.isPlaying);
+        var volume = music.volume;
 
         host.Exec("tap UI/SettingsButton");
         host.Wait(0.8f);
+        host.Exec("tap UI/SettingsButton");   // behind the open popup: its blocking collider takes the touch
+        Assert.Contains("[host] tap UI/SettingsButton: not taken", host.Output);
+        Assert.Equal(volume * 0.5f, music.volume, 3);
         host.Exec($"tap {Popups}/PopupSettings(Clone)/LanguageButton");   // settings slides out and is kept
         host.Wait(1.3f);
         Assert.Equal(PopupId.ChooseLanguage, manager.LastPopupId);
@@ -34,6 +41,7 @@ public class PopupStackTests
         host.Wait(1.1f);
         Assert.False(manager.IsAnyPopupsOpened);
         Assert.Null(MNPopup.Current);
+        Assert.Equal(volume, music.volume, 3);
 
         host.Exec("key escape");
         host.Exec("key escape");   // a second press while the dialog is open adds none
