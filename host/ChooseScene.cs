@@ -81,11 +81,10 @@ namespace Host
             var steps = new List<IslandProgressData>();
             for (var i = 1; i <= 3; i++)
             {
-                var star = SpriteObj("Step" + i, progress, -2 + 2 * (i - 1), 0, "progress_star");
-                star.GetComponent<tk2dSprite>().color = Color.black;   // a step not yet reached
+                var star = Obj("Step" + i, progress, -2 + 2 * (i - 1), 0);
                 var step = new IslandProgressData();
                 Set(step, "_completeCount", i);
-                Set(step, "_coloredSprites", new List<tk2dSprite> { star.GetComponent<tk2dSprite>() });
+                Set(step, "_coloredSprites", new List<tk2dSprite> { Sprite(star, "progress_star", Color.black) });   // black: not yet reached
                 Set(step, "_bubblePivot", Obj("BubblePivot", star, 0, 1).transform);
                 steps.Add(step);
             }
