@@ -4,6 +4,7 @@ using System.Linq;
 using Host;
 using UnityEngine;
 using Xunit;
+using static Host.Build;
 
 // Issues 14 and 28: popups stack and block taps behind them, lower the music while open, and the device's back key
 // closes the top one or asks to leave the game.
@@ -18,7 +19,8 @@ public class PopupStackTests
         host.Start(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString()));
         var manager = host.Find(Popups).GetComponent<PopupManager>();
         var music = host.Find("ProjectContext/SoundManager").GetComponentsInChildren<AudioSource>().Single(a => a.isPlaying);
-        var volume = music.volume;
+        // The track's configured volume (a level left by an earlier host in this process, e.g. painting's, may still apply at start).
+        var volume = (float)Get(music.GetComponent<SoundItemPoolObject>(), "_cachedVolume");
 
         host.Exec("tap UI/SettingsButton");
         host.Wait(0.8f);
