@@ -43,7 +43,8 @@ public class AppTimeCounterService : MonoBehaviour, IInitializable
             // Saves the active time at pause so it survives if the app is killed while suspended.
             _lastSessionTimer.Value = _currentSessionTimer;
         }
-        else if(Mathf.Abs((float)(_appSuspendTime - DateTime.UtcNow).TotalSeconds) > _timeToResetSession)
+        // The resume sent at startup comes before any pause set the suspend time, and is no new session.
+        else if(_appSuspendTime != default(DateTime) && Mathf.Abs((float)(_appSuspendTime - DateTime.UtcNow).TotalSeconds) > _timeToResetSession)
         {
             OnSessionInterrupt?.Invoke(_lastSessionTimer.Value);
             ResetSessionTimeService();

@@ -15,9 +15,8 @@ public class ButtonBreath : MonoBehaviour
 	{
 		if(_autoStart)
 		{
-			// Breath checks _breathMustGoOn, which OnDisable cleared, so after re-enabling only
-			// StartBreath resumes.
-			Breath();
+			// OnDisable cleared _breathMustGoOn, so StartBreath sets it again.
+			StartBreath();
 		}
 	}
 
@@ -34,10 +33,16 @@ public class ButtonBreath : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// A breath still running goes on into the next one, so no second chain starts beside it.
+	/// </summary>
 	public void StartBreath()
 	{
 		_breathMustGoOn = true;
-		Breath();
+		if(!DOTween.IsTweening(transform))
+		{
+			Breath();
+		}
 	}
 
     void Breath()

@@ -81,10 +81,9 @@ public class ButtonPlay : MonoBehaviour
         transform.DOKill();
         if (isPulsing)
         {
-            // Cleared so the StartPulse called after the scale reset is not ignored by its own
-            // guard.
-            isPulsing = false;
-            transform.DOScale(1f, 0.1f).OnComplete (() => StartPulse ());
+            // Cleared when the scale reset ends, so its StartPulse is not ignored by its own guard;
+            // a press that kills the reset leaves the flag set for the next release.
+            transform.DOScale(1f, 0.1f).OnComplete (() => { isPulsing = false; StartPulse (); });
         }
         else
         {

@@ -12,11 +12,6 @@ public class ButtonPulse : MonoBehaviour {
     [SerializeField] private float _scale = 1.1f;
     [SerializeField] private float _time = 0.3f;
 
-    private void Start () {
-
-        Invoke("Pulse", 10f);
-    }
-
     private void Pulse () {
         
         // Six yoyo loops grow then shrink three times, so the button ends at its original scale
@@ -41,6 +36,8 @@ public class ButtonPulse : MonoBehaviour {
     private void OnEnable () {
         _uiItem.OnDown += OnDown;
         _uiItem.OnRelease += OnRelease;
+        // Scheduled on every enable, since OnDisable cancels the pending pulse.
+        Invoke("Pulse", 10f);
     }
 
     private void OnDisable () {

@@ -464,9 +464,12 @@ public class ColoringController : MonoBehaviour
             
         private void OnEnable()
         {
-            // Subscribed on enable but removed in OnDisable along with the popup and content
-            // handlers, which are added only in SetBindings.
+            // The popup and content handlers removed in OnDisable are added again here once
+            // SetBindings has run; the first time SetBindings adds them.
             AdvertismentController.Instance.OnRewardRecieved += OnRewardRecieved;
+            if (_popupManager == null) return;
+            _popupManager.OnPopupClose += OnPopupClose;
+            _contentService.OnUnlockAll += OnUnlockAll;
         }
 
         private void OnDisable()

@@ -118,14 +118,15 @@ public class ColoringImagePaintController : MonoBehaviour
     }
 
     /// <summary>
-    /// Commits the current state, so later resets return to this colour instead of grey.
+    /// Commits the current state, so later resets return to the painted colour instead of grey; an
+    /// unpainted stage keeps its default colour.
     /// </summary>
     public virtual void CompletePaint()
     {
         _isComplete = true;
         _isPaintedDefault = _isPainted;
         _isCompleteDefault = _isComplete;
-        _defaultColor = _currentColor;
+        if (_isPainted) _defaultColor = _currentColor;
     }
 
     /// <summary>

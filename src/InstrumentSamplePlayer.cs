@@ -14,8 +14,9 @@ public class InstrumentSamplePlayer : MonoBehaviour {
     private GenericPool<AudioSource> _audioSourcesPool;
 
     private void OnEnable() {
-        // Recreated on every enable, with 5 as the initial pool size.
-        _audioSourcesPool = new GenericPool<AudioSource>(_diContainer, _audioSourcePrefab.gameObject, 5, transform);
+        // Made on the first enable only, with 5 as the initial pool size; later enables keep it.
+        if (_audioSourcesPool == null)
+            _audioSourcesPool = new GenericPool<AudioSource>(_diContainer, _audioSourcePrefab.gameObject, 5, transform);
     }
 
     public void PlaySample(AudioClip sample, float pitch, float volume) {

@@ -23,8 +23,10 @@ public class IslandAnimation : MonoBehaviour
 
 	private void OnEnable()
 	{
-		// Endless 0.2 unit bob with a random 1.5–2 s period, so islands stay out of step.
-		label.DOLocalMoveY(label.localPosition.y-0.2f, Random.Range(1.5f, 2.0f)).SetLoops(-1, LoopType.Yoyo).SetEase(Ease.InOutSine);
+		// Endless 0.2 unit bob with a random 1.5–2 s period, so islands stay out of step; started
+		// once, as it goes on while the island is disabled.
+		if (!DOTween.IsTweening(label))
+			label.DOLocalMoveY(label.localPosition.y-0.2f, Random.Range(1.5f, 2.0f)).SetLoops(-1, LoopType.Yoyo).SetEase(Ease.InOutSine);
 		scroll.OnStartMoving += SetAnim;
 	}
 	

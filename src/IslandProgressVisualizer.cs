@@ -103,6 +103,7 @@ public class IslandProgressVisualizer : MonoBehaviour
 		_playButton.localScale = Vector3.one;
 		Destroy(bubbleInstance.gameObject);
 		tk2dUIManager.Instance.InputEnabled = true;
+		_scroll.IsScrollActive = true;
 
 		// The rate popup is checked only after input is restored.
 		if (_rateRequestChecker.CheckRequest())

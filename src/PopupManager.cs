@@ -243,9 +243,11 @@ public class PopupManager : MonoBehaviour
 			});
 			PopupShowEvent(popupScreen.PopupData.PopupId);
 
-			// A restored popup that is not Normal gets no dimming.
+			// A restored popup that is not Normal gets no dimming; a Normal one gets it back.
 			if (popupScreen.PopupData.PopupType != PopupType.Normal){
 				PopupCamera.HideDummy();
+			} else {
+				PopupCamera.ShowDummy();
 			}
 		}
 		else

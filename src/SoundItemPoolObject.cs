@@ -28,6 +28,10 @@ public class SoundItemPoolObject : MonoBehaviour
 
     private SoundGroup _cachedSoundGroup;
 
+    private float _volumeLevel = 1f;
+
+    private Tween _stopTween;
+
     /// <summary>
     /// Only the first delegate is kept; later calls leave it unchanged, so the pool can call this
     /// on every reuse.
@@ -99,7 +103,8 @@ public class SoundItemPoolObject : MonoBehaviour
         if (time >= 0)
         {
             var soundVolume = 1.0f;
-            DOTween.To(() => soundVolume, (value) => {
+            _stopTween?.Kill();
+            _stopTween = DOTween.To(() => soundVolume, (value) => {
                 SetVolume(value);
             }, 0, time).OnComplete(() => {
                 _audioSource.Stop();
@@ -165,12 +170,11 @@ public class SoundItemPoolObject : MonoBehaviour
 
     private void ChangeSoundVolumeHandler(SoundKeyType keyType, string key, float volume, float time)
     {
-        float vol = volume;
+        float vol = _volumeLevel;
         switch (keyType)
         {
             case SoundKeyType.key when key == SoundKey:
-                // The tween starts from the target value, so it holds the volume at the target for
-                // the given time rather than ramping from the current level.
+                // The tween ramps from the current level to the target over the given time.
                 DOTween.To(() => vol, SetVolume, volume, time);
                 break;
             case SoundKeyType.tag when key == SoundTag:
@@ -185,7 +189,8 @@ public class SoundItemPoolObject : MonoBehaviour
     /// </summary>
     private void SetVolume(float volume)
     {
-        _audioSource.volume = _cachedVolume * (SoundManager.GetSoundGroupState(_cachedSoundGroup) ? 1 : 0) * Mathf.Clamp01(volume);
+        _volumeLevel = Mathf.Clamp01(volume);
+        _audioSource.volume = _cachedVolume * (SoundManager.GetSoundGroupState(_cachedSoundGroup) ? 1 : 0) * _volumeLevel;
     }
 
     public void ReleaseObject()
@@ -201,6 +206,9 @@ public class SoundItemPoolObject : MonoBehaviour
         _callback = null;
         _audioSource.clip = null;
 
+        // A fading stop still running would otherwise stop and release the object's next sound;
+        // a second stop replaces the first for the same reason.
+        _stopTween?.Kill();
         StopAllCoroutines();
         SoundManager.ReleaseSound(this);
     }

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Coloring.Animations;
+using Coloring.Picnic;
 using Host;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -43,6 +45,7 @@ public class ColoringTests
     private static string PathOf(Component c) => Engine.PathOf(c.gameObject);
     private static Collider Pick(ColoringImageGroupController p) => ((Component)Get(p, "_pickButton")).GetComponent<Collider>();
     private GameObject Hand => _host.Find("Coloring/Tutorial/Hand");
+    private static T Only<T>() where T : Component => Engine.Roots().SelectMany(r => r.GetComponentsInChildren<T>()).Single();
 
     // Pick the picture, paint every stage with the colour and tap next to the end.
     private void Paint(ColoringImageGroupController picture, string colour = "Left/Palette/Red")
@@ -87,7 +90,11 @@ public class ColoringTests
         Assert.True(Pick(frog).enabled);
 
         Tap(PathOf(Pick(frog)));
+        var music = Engine.Roots().SelectMany(r => r.GetComponentsInChildren<AudioSource>()).Single(s => s.isPlaying && s.clip.name.StartsWith("music"));
+        var volume = (float)Get(music.GetComponent<SoundItemPoolObject>(), "_cachedVolume");
+        Assert.InRange(music.volume, volume * 0.4f, volume * 0.95f);   // the music goes down to 0.2 over half a second
         _host.Wait(0.45f);
+        Assert.Equal(volume * 0.2f, music.volume, 2);
         Tap(Ui + "Left/Palette/Red");
         Assert.Equal(new Color(0.9f, 0.2f, 0.2f, 1), frog.MainImage.SpritesForColoring[0].color);
         Tap(Ui + "CancelButton");
@@ -97,12 +104,26 @@ public class ColoringTests
         Assert.All(sun.MainImage.SpritesForColoring, s => Assert.Equal(green, s.color));
         Assert.True(_host.Find(Ui + "HomeButton").activeSelf);
         Assert.True(Pick(frog).enabled);
+
+        // A second stage left unpainted when the picture is completed keeps its grey on a reset.
+        var kite = Current.AllObjects.First(p => p.name == "Kite");
+        Tap(PathOf(Pick(kite)));
+        _host.Wait(0.45f);
+        Tap(Ui + "Left/Palette/Red");
+        _host.Wait(0.5f);
+        Tap(Ui + "NextButton");
+        _host.Wait(1f);
+        kite.CompletePaint();
+        kite.Reset();
+        Assert.All(kite.SecondaryImage.SpritesForColoring, s => Assert.Equal(Color.grey, s.color));
     }
 
     [Fact]
     public void FinishedScreenLeadsThroughTheWinPopupToTheNextScreen()
     {
         Open("Picnic");
+        _coloring.enabled = false;   // toggled off and on, it still hears the win popup close
+        _coloring.enabled = true;
         var screens = (List<ColoringScreenController>)Get(_coloring, "_screens");
         FinishScreen(false);
         Until(() => Current == screens[1] && Current.AllObjects.All(p => Pick(p).enabled), 8);
@@ -129,6 +150,10 @@ public class ColoringTests
         _host.Wait(1f);
         Tap("ProjectContext/PopupCamera(Clone)/PopupRecomend(Clone)/Window/CloseButton");
         Until(() => SceneManager.GetActiveScene().name == "ColoringChoose", 3);
+        _host.Wait(1.5f);
+        _host.Exec("tap MainCamera");   // a touch dismisses the step bubble; the pager scrolls again once input is back
+        Until(() => tk2dUIManager.Instance.InputEnabled, 5);
+        Assert.True(Only<SoftClosingScroll>().IsScrollActive);
         Assert.DoesNotContain(_host.Output, l => l.StartsWith("[exception]") || l.StartsWith("[error]"));
     }
 
@@ -165,5 +190,32 @@ public class ColoringTests
         angle = lasers.eulerAngles.z;
         _host.Wait(1.1f);
         Assert.Equal(angle, lasers.eulerAngles.z);
+    }
+
+    [Fact]
+    public void SceneryGroupsAndCatsEndTheirFadesInOneState()
+    {
+        Open("Picnic");
+        // A group shown again while it fades out stays hidden, and tells only that.
+        var group = Engine.Roots().SelectMany(r => r.GetComponentsInChildren<SpriteGroup>())
+            .First(g => g.gameObject.activeInHierarchy && (bool)Get(g, "_isShowed"));
+        var events = new List<string>();
+        group.OnHided += () => events.Add("hidden");
+        group.OnShow += () => events.Add("shown");
+        group.Hide();
+        _host.Wait(0.5f);
+        group.Show();
+        _host.Wait(1.2f);
+        Assert.Equal(new[] { "hidden" }, events);
+        Assert.All((List<tk2dBaseSprite>)Get(group, "_sprites"), s => Assert.Equal(0f, s.color.a));
+
+        // A cat that no longer blinks still fades out when hidden, and says when it is done.
+        var cat = Engine.Roots().SelectMany(r => r.GetComponentsInChildren<PicnicCatsCommonAnim>()).First(c => c.gameObject.activeInHierarchy);
+        cat.SetAnimationPlaying(false);
+        var hidden = false;
+        cat.Hide(() => hidden = true);
+        _host.Wait(1.2f);
+        Assert.True(hidden);
+        Assert.DoesNotContain(_host.Output, l => l.StartsWith("[exception]") || l.StartsWith("[error]"));
     }
 }

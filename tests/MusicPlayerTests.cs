@@ -37,9 +37,11 @@ public class MusicPlayerTests : IDisposable
             container.Bind<InstrumentSamplePlayer>().FromInstance(_samples);
             _player = Obj("Player").AddComponent<BaseMidiPlayer>();
             container.Inject(_player);
-            var button = Obj("GuitarButton");
-            Add<InstrumentButton>(button, ("manualPlayer", (IMidiPlayer)_player), ("instrumentName", Instruments.Guitar));
-            _guitarButton = Add<tk2dUIItem>(button, ("sendMessageTarget", button), ("SendMessageOnClickMethodName", "PlayInstrument"));
+            // The button comes into the scene by Unity's serialization, as an editor-placed object does.
+            var button = Prefab("GuitarButton");
+            Add<InstrumentButton>(button, ("manualPlayer", _player), ("instrumentName", Instruments.Guitar));
+            Add<tk2dUIItem>(button, ("sendMessageTarget", button), ("SendMessageOnClickMethodName", "PlayInstrument"));
+            _guitarButton = UnityEngine.Object.Instantiate(button).GetComponent<tk2dUIItem>();
         }
         RunFor(0.05);
     }
@@ -60,6 +62,8 @@ public class MusicPlayerTests : IDisposable
 
     private static SoundConfig Song(float tempo, params SoundMeasure[] measures) =>
         new SoundConfig { soundTempo = tempo, Parts = { new SoundPart { Measures = measures.ToList() } } };
+
+    private static float TimeOf(List<(float time, string clip)> played, string clip) => played.Single(p => p.clip == clip).time;
 
     // Frames at real pace: the player counts both engine time and the clock.
     private static void RunFor(double seconds)
@@ -110,5 +114,22 @@ public class MusicPlayerTests : IDisposable
         RunFor(0.8);
         Assert.Equal(new[] { "C4", "E4", "G4" }, Played().Select(p => p.clip));
         Assert.DoesNotContain(_lines, l => l.line.StartsWith("[exception]") || l.line.StartsWith("[error]"));
+    }
+
+    [Fact]
+    public void PlayAfterManualPrepareStartsAndPartsKeepTheirOwnMeasures()
+    {
+        // Tempo 120: C4 lasts a second, then E4; the second part's short G4 must not end the first part's measure.
+        var song = Song(120, Measure(new[] { ("C4", 2f) }), Measure(new[] { ("E4", 1f) }));
+        song.Parts.Add(new SoundPart { Measures = { Measure(new[] { ("G4", 0.2f) }) } });
+        _player.PrepearePlayer(song, Instruments.Guitar);
+        RunFor(0.2);
+        Assert.Empty(Played());
+
+        _player.Play();
+        RunFor(1.3);
+        var played = Played();
+        Assert.Equal(new[] { "C4", "E4", "G4" }, played.Select(p => p.clip).OrderBy(c => c));
+        Assert.InRange(TimeOf(played, "E4") - TimeOf(played, "C4"), 0.9f, 1.2f);
     }
 }

@@ -53,4 +53,27 @@ public class PopupStackTests
         Assert.True(host.Quit);
         Assert.DoesNotContain(host.Output, l => l.StartsWith("[exception]") || l.StartsWith("[error]"));
     }
+
+    [Fact]
+    public void NormalPopupBackFromUnderAFullscreenOneGetsItsDimming()
+    {
+        var host = new GameHost();
+        host.Start(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString()));
+        var manager = host.Find(Popups).GetComponent<PopupManager>();
+        manager.ShowPopup(PopupId.Push, null, new Action(() => { }));
+        host.Wait(1f);
+        manager.ShowPopup(PopupId.Settings);
+        host.Wait(1.5f);
+        host.Exec($"tap {Popups}/PopupSettings(Clone)/LanguageButton");
+        host.Wait(1.3f);
+
+        host.Exec("key escape");   // the language popup closes: settings comes back, without dimming
+        host.Wait(1.1f);
+        host.Exec("key escape");   // settings closes: the push popup comes back, dimmed
+        host.Wait(1.1f);
+        Assert.Equal(PopupId.Push, manager.LastPopupId);
+        Assert.Equal(0.7f, ((tk2dBaseSprite)Get(manager.PopupCamera, "dummySprite")).color.a, 2);
+        host.Exec("tap UI/SettingsButton");
+        Assert.Contains("[host] tap UI/SettingsButton: not taken", host.Output);
+    }
 }

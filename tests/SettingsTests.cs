@@ -45,4 +45,21 @@ public class SettingsTests
         Assert.Equal("Пикник", host.Find("Islands/Picnic/Label").GetComponent<TextMeshPro>().text);
         Assert.DoesNotContain(host.Output, l => l.StartsWith("[exception]") || l.StartsWith("[error]"));
     }
+
+    [Fact]
+    public void SoundReleasedDuringAFadingStopKeepsPlayingForItsNextUse()
+    {
+        var host = new GameHost();
+        host.Start(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString()));
+        var music = Music(host);
+        var track = music.clip.name;
+        SoundManager.StopSound(SoundKeyType.tag, SoundManager.MusicTag, 1f);   // fades out over a second
+        host.Wait(0.2f);
+        SoundManager.StopSound(SoundKeyType.tag, SoundManager.MusicTag, -1f);  // then stops at once and is released
+        for (var i = 0; i < 50 && !music.gameObject.activeSelf; i++) SoundManager.PlayMusic(track);   // until the pool hands it out again
+        host.Wait(1.2f);
+        Assert.True(music.gameObject.activeSelf);
+        Assert.True(music.isPlaying);
+        Assert.Equal(track, music.clip.name);
+    }
 }

@@ -71,6 +71,7 @@ namespace Coloring.Animations
 
         IEnumerator AnimationAlpha(float alphaSet, System.Action  currentEvent, System.Action callback = null)
         {
+            _isAnimating = true;
             _sprites.ForEach(a => a.SetAlpha(alphaSet, _timeShowHide));
             // Waits as long as the sprites fade, so events fire when the fade ends; currentEvent
             // runs before callback.

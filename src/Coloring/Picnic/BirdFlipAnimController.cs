@@ -20,10 +20,10 @@ namespace Coloring.Picnic
 
         protected override void EnableAnimation()
         {
+            // The base guard only returns from the base, so a repeat Enable is stopped here and
+            // never starts a second loop beside the one DisableAnimation stops.
+            if (isAnimationPlaying) return;
             base.EnableAnimation();
-            // The new coroutine replaces any earlier one only after the base guard. A repeat
-            // Enable starts another loop, and only the newest one is kept for DisableAnimation to
-            // stop.
             playingAnim = StartCoroutine(AnimationSeq());
         }
 

@@ -16,6 +16,8 @@ namespace Coloring.Picnic
 
         protected override void EnableAnimation()
         {
+            // The base guard only returns from the base, so a running sequence is not restarted here.
+            if (isAnimationPlaying) return;
             base.EnableAnimation();
             // Kills any return tween started by DisableAnimation, so it cannot fight the restarted
             // sequence.

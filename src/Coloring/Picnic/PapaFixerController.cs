@@ -24,13 +24,14 @@ namespace Coloring.Picnic
             // Waits one second, the length of the fade-in, so the clip starts once the sprites are
             // fully visible.
             yield return new WaitForSeconds(1);
+            anim[anim.clip.name].speed = 1;
             anim.Play();
         }
 
         public void Hide()
         {
             // The clip is frozen at its current frame by zero speed rather than stopped; showing
-            // again calls Play.
+            // again sets the speed back and calls Play.
             anim[anim.clip.name].speed = 0;
             sprites.ForEach(delegate(tk2dSprite a) { a.SetAlpha(0,1f);});
         }

@@ -109,9 +109,7 @@ namespace Coloring.Picnic
 
             wheel.ForEach(delegate (Transform a)
             {
-                // This uses a fixed 4 s while the other stages use timeTransition, so the wheels
-                // stop out of step if timeTransition changes.
-                a.DOLocalRotate(new Vector3(0, 0, -degreeForWheel), 4f, RotateMode.LocalAxisAdd).SetEase(Ease.InOutCubic);
+                a.DOLocalRotate(new Vector3(0, 0, -degreeForWheel), timeTransition, RotateMode.LocalAxisAdd).SetEase(Ease.InOutCubic);
             });
 
             // Each half bounce lasts timeTransition/count/2, and count Yoyo loops give count/2

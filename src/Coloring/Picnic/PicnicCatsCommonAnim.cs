@@ -74,13 +74,14 @@ namespace Coloring.Picnic
         }
 
         /// <summary>
-        /// A repeated call with the current state returns at once and never invokes Callback, so
-        /// callers waiting on it get no signal.
+        /// A repeated call with the current state changes nothing and invokes Callback at once, so
+        /// callers waiting on it still get their signal.
         /// </summary>
         public void SetAnimationPlaying(bool _value, Action Callback = null)
         {
             if (_value == isPlaying)
             {
+                Callback?.Invoke();
                 return;
             }
 
@@ -121,8 +122,7 @@ namespace Coloring.Picnic
         }
 
         /// <summary>
-        /// Fades everything out over 1 s, after first stopping the blink. If the cat is already
-        /// stopped, SetAnimationPlaying returns early and neither the fade nor Callback runs.
+        /// Fades everything out over 1 s, after first stopping the blink if it runs.
         /// </summary>
         public void Hide(Action Callback = null)
         {

@@ -32,6 +32,12 @@ namespace Coloring.Picnic
             animation.Play();
         }
 
+        private void OnDestroy()
+        {
+            // The endless sequence has no target, so it is killed with the sun.
+            animation?.Kill();
+        }
+
         protected override void DisableAnimation()
         {
             // This guard keeps Pause from running on a sequence that was never created.

@@ -19,7 +19,6 @@ namespace Games.Music {
         
         private SoundConfig _soundConfig;
         
-        private readonly List<string> _voicesStarted     = new List<string>();
         private          Instruments  _currentInstrument = 0;
         
         private bool _playerPrepeared      = false;
@@ -145,23 +144,23 @@ namespace Games.Music {
         /// </summary>
         private IEnumerator PartPlayerLoop(SoundPart part) {
             var partPlays = 0;
+            // Each part keeps its own list, since every part names its voices Voice_0, Voice_1, ...
+            var voicesStarted = new List<string>();
             while(true) {
                 var currentMeasure = part.Measures.First();
                 partPlays++;
                 Debug.Log($"currently playing part: {partPlays} Time:{DateTime.Now.Millisecond}");
 
-                // Shared by all parts, so with several parts one part's Clear can drop voice names
-                // another part is still waiting on.
-                _voicesStarted.Clear();
+                voicesStarted.Clear();
                 for(var voiceIndex = 0; voiceIndex < currentMeasure.Voices.Count; voiceIndex++) {
                     var voiceName = $"Voice_{voiceIndex}";
-                    StartCoroutine(VoicePlayerLoop(voiceName, currentMeasure.Voices[voiceIndex], currentMeasure.division, voiceIndex == 0));
-                    _voicesStarted.Add(voiceName);
+                    StartCoroutine(VoicePlayerLoop(voicesStarted, voiceName, currentMeasure.Voices[voiceIndex], currentMeasure.division, voiceIndex == 0));
+                    voicesStarted.Add(voiceName);
                 }
 
                 // Each voice removes its own name on finishing, so the next measure starts only
                 // after all voices of this one end.
-                yield return new WaitUntil(() => _voicesStarted.IsNullOrEmpty());
+                yield return new WaitUntil(() => voicesStarted.IsNullOrEmpty());
                 
                 part.Measures.RemoveAt(0);
                 if(part.Measures.Count == 0) {
@@ -173,7 +172,7 @@ namespace Games.Music {
             }
         }
 
-        private IEnumerator VoicePlayerLoop(string voiceName, SoundVoice voice, float division, bool mainVoice = false) {
+        private IEnumerator VoicePlayerLoop(List<string> voicesStarted, string voiceName, SoundVoice voice, float division, bool mainVoice = false) {
             // In manual mode, waits at the start until endPlayTime is in the future; autostart and
             // Play() leave manual mode and start at once.
             while(_manualMode && DateTime.Now > endPlayTime) {
@@ -238,15 +237,15 @@ namespace Games.Music {
                 }
                     
                 if(voice.Notes.Count == 0) {
-                    CompleteVoicePlaying(voiceName);
+                    CompleteVoicePlaying(voicesStarted, voiceName);
                     yield break;
                 }
             }
         }
 
         private float _soundLenght;
-        private void CompleteVoicePlaying(string voiceName) {
-            _voicesStarted.Remove(voiceName);
+        private void CompleteVoicePlaying(List<string> voicesStarted, string voiceName) {
+            voicesStarted.Remove(voiceName);
         }
     }
 }

@@ -5,7 +5,7 @@ namespace Games.Music {
         /// <summary>
         /// Each press allows half a second of playback on the shared player.
         /// </summary>
-        [SerializeField] private IMidiPlayer manualPlayer;
+        [SerializeField] private BaseMidiPlayer manualPlayer;
         [SerializeField] private Instruments instrumentName;
         
         private void PlayInstrument() => manualPlayer.Play(instrumentName, .5f);
