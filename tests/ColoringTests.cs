@@ -10,7 +10,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 using static Host.Build;
 
-// Issues 11, 12, 13, 21 and 24: painting pictures, moving between screens, finishing a coloring,
+// Issues 11, 12, 13, 21, 24 and 32: painting pictures, moving between screens, finishing a coloring,
 // the tutorial hand and the scenery animations, played through the host as a player would.
 public class ColoringTests
 {
@@ -196,7 +196,7 @@ public class ColoringTests
     public void SceneryGroupsAndCatsEndTheirFadesInOneState()
     {
         Open("Picnic");
-        // A group shown again while it fades out stays hidden, and tells only that.
+        // A group shown again while it fades out ends shown, and tells only that.
         var group = Engine.Roots().SelectMany(r => r.GetComponentsInChildren<SpriteGroup>())
             .First(g => g.gameObject.activeInHierarchy && (bool)Get(g, "_isShowed"));
         var events = new List<string>();
@@ -206,8 +206,8 @@ public class ColoringTests
         _host.Wait(0.5f);
         group.Show();
         _host.Wait(1.2f);
-        Assert.Equal(new[] { "hidden" }, events);
-        Assert.All((List<tk2dBaseSprite>)Get(group, "_sprites"), s => Assert.Equal(0f, s.color.a));
+        Assert.Equal(new[] { "shown" }, events);
+        Assert.All((List<tk2dBaseSprite>)Get(group, "_sprites"), s => Assert.Equal(1f, s.color.a));
 
         // A cat that no longer blinks still fades out when hidden, and says when it is done.
         var cat = Engine.Roots().SelectMany(r => r.GetComponentsInChildren<PicnicCatsCommonAnim>()).First(c => c.gameObject.activeInHierarchy);

@@ -6,7 +6,8 @@ using TMPro;
 using UnityEngine;
 using Xunit;
 
-// Issue 15: the settings popup's music switch and language choice, kept for the next start.
+// Issues 15 and 32: the settings popup's music switch and language choice, kept for the next start; a pooled
+// sound's fading stop.
 public class SettingsTests
 {
     private const string Settings = "ProjectContext/PopupCamera(Clone)/PopupSettings(Clone)";

@@ -52,6 +52,8 @@ namespace Coloring.Animations
             // _isShowed flips at once, so a repeated Hide during the fade returns early.
             if (_isAnimating || !_isShowed) return;
             _isShowed = false;
+            // A Show fade still running is stopped, so its events do not fire after this Hide.
+            StopAllCoroutines();
             StartCoroutine(AnimationAlpha(0, OnHided, callback));
             particles.ForEach(a => 
             {
@@ -66,12 +68,13 @@ namespace Coloring.Animations
             // Particles resume before the fade-in, while Hide stops them after starting the
             // fade-out.
             particles.ForEach(a => { a.Play(); });
+            // A Hide fade still running is stopped, so its events do not fire after this Show.
+            StopAllCoroutines();
             StartCoroutine(AnimationAlpha(1, OnShow, callback));
         }
 
         IEnumerator AnimationAlpha(float alphaSet, System.Action  currentEvent, System.Action callback = null)
         {
-            _isAnimating = true;
             _sprites.ForEach(a => a.SetAlpha(alphaSet, _timeShowHide));
             // Waits as long as the sprites fade, so events fire when the fade ends; currentEvent
             // runs before callback.
