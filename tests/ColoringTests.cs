@@ -25,7 +25,7 @@ public class ColoringTests
         Tap($"Islands/{island}/PlayButton");
         Until(() => SceneManager.GetActiveScene().name == "Coloring", 3);
         _host.Wait(0.3f);
-        _coloring = Engine.Roots().SelectMany(r => r.GetComponentsInChildren<ColoringController>()).First(c => c.enabled);
+        _coloring = All<ColoringController>().First(c => c.enabled);
     }
 
     private void Tap(string path)
@@ -45,7 +45,7 @@ public class ColoringTests
     private static string PathOf(Component c) => Engine.PathOf(c.gameObject);
     private static Collider Pick(ColoringImageGroupController p) => ((Component)Get(p, "_pickButton")).GetComponent<Collider>();
     private GameObject Hand => _host.Find("Coloring/Tutorial/Hand");
-    private static T Only<T>() where T : Component => Engine.Roots().SelectMany(r => r.GetComponentsInChildren<T>()).Single();
+    private static IEnumerable<T> All<T>() where T : Component => Engine.Roots().SelectMany(r => r.GetComponentsInChildren<T>());
 
     // Pick the picture, paint every stage with the colour and tap next to the end.
     private void Paint(ColoringImageGroupController picture, string colour = "Left/Palette/Red")
@@ -90,7 +90,7 @@ public class ColoringTests
         Assert.True(Pick(frog).enabled);
 
         Tap(PathOf(Pick(frog)));
-        var music = Engine.Roots().SelectMany(r => r.GetComponentsInChildren<AudioSource>()).Single(s => s.isPlaying && s.clip.name.StartsWith("music"));
+        var music = All<AudioSource>().Single(s => s.isPlaying && s.clip.name.StartsWith("music"));
         var volume = (float)Get(music.GetComponent<SoundItemPoolObject>(), "_cachedVolume");
         Assert.InRange(music.volume, volume * 0.4f, volume * 0.95f);   // the music goes down to 0.2 over half a second
         _host.Wait(0.45f);
@@ -153,7 +153,7 @@ public class ColoringTests
         _host.Wait(1.5f);
         _host.Exec("tap MainCamera");   // a touch dismisses the step bubble; the pager scrolls again once input is back
         Until(() => tk2dUIManager.Instance.InputEnabled, 5);
-        Assert.True(Only<SoftClosingScroll>().IsScrollActive);
+        Assert.True(All<SoftClosingScroll>().Single().IsScrollActive);
         Assert.DoesNotContain(_host.Output, l => l.StartsWith("[exception]") || l.StartsWith("[error]"));
     }
 
@@ -197,8 +197,7 @@ public class ColoringTests
     {
         Open("Picnic");
         // A group shown again while it fades out ends shown, and tells only that.
-        var group = Engine.Roots().SelectMany(r => r.GetComponentsInChildren<SpriteGroup>())
-            .First(g => g.gameObject.activeInHierarchy && (bool)Get(g, "_isShowed"));
+        var group = All<SpriteGroup>().First(g => g.gameObject.activeInHierarchy && (bool)Get(g, "_isShowed"));
         var events = new List<string>();
         group.OnHided += () => events.Add("hidden");
         group.OnShow += () => events.Add("shown");
@@ -210,7 +209,7 @@ public class ColoringTests
         Assert.All((List<tk2dBaseSprite>)Get(group, "_sprites"), s => Assert.Equal(1f, s.color.a));
 
         // A cat that no longer blinks still fades out when hidden, and says when it is done.
-        var cat = Engine.Roots().SelectMany(r => r.GetComponentsInChildren<PicnicCatsCommonAnim>()).First(c => c.gameObject.activeInHierarchy);
+        var cat = All<PicnicCatsCommonAnim>().First(c => c.gameObject.activeInHierarchy);
         cat.SetAnimationPlaying(false);
         var hidden = false;
         cat.Hide(() => hidden = true);
