@@ -5,7 +5,7 @@ using Host;
 using UnityEngine;
 using Xunit;
 
-// Issue 18: the ad network starts once there is a connection; the watch-ads popup waits for its own reward.
+// The ad network starts once there is a connection; the watch-ads popup waits for its own reward.
 public class AdsTests
 {
     private static string NewDataDir() => Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());

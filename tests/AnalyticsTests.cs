@@ -7,7 +7,7 @@ using Newtonsoft.Json;
 using SysaRia.Analytics;
 using Xunit;
 
-// Issue 20: event parameters as AppMetrica receives them, and the lifetime total reported on the next start.
+// Event parameters as AppMetrica receives them, and the lifetime total reported on the next start.
 public class AnalyticsTests
 {
     [Fact]

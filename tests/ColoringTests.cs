@@ -10,7 +10,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 using static Host.Build;
 
-// Issues 11, 12, 13, 21, 24 and 32: painting pictures, moving between screens, finishing a coloring,
+// Painting pictures, moving between screens, finishing a coloring,
 // the tutorial hand and the scenery animations, played through the host as a player would.
 public class ColoringTests
 {

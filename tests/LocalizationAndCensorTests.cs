@@ -6,7 +6,7 @@ using Localization;
 using UnityEngine;
 using Xunit;
 
-// Issue 25: the JSON localization manager and the censor, called as a caller would.
+// The JSON localization manager and the censor, called as a caller would.
 public class LocalizationAndCensorTests : IDisposable
 {
     private readonly CultureInfo _culture = CultureInfo.CurrentUICulture;

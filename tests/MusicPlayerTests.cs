@@ -12,7 +12,7 @@ using Xunit;
 using Zenject;
 using static Host.Build;
 
-// Issues 22 and 32: the music player, built as a caller builds it (container, holders, sample player, button).
+// The music player, built as a caller builds it (container, holders, sample player, button).
 public class MusicPlayerTests : IDisposable
 {
     private readonly List<(float time, string line)> _lines = new List<(float, string)>();

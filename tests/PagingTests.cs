@@ -7,7 +7,7 @@ using UnityEngine;
 using Xunit;
 using static Host.Build;
 
-// Issue 23: the chooser's island pager, and the endless carousel as a caller would subclass it.
+// The chooser's island pager, and the endless carousel as a caller would subclass it.
 public class PagingTests
 {
     [Fact]

@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 using static Host.Build;
 
-// Issues 14, 28 and 32: popups stack and block taps behind them, lower the music while open, and the device's back key
+// Popups stack and block taps behind them, lower the music while open, and the device's back key
 // closes the top one or asks to leave the game.
 public class PopupStackTests
 {

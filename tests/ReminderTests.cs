@@ -6,7 +6,7 @@ using Host;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
-// Issue 19: reminders are scheduled while the game is in the background and cancelled when it comes back.
+// Reminders are scheduled while the game is in the background and cancelled when it comes back.
 public class ReminderTests
 {
     [Fact]

@@ -6,7 +6,7 @@ using TMPro;
 using UnityEngine;
 using Xunit;
 
-// Issues 15 and 32: the settings popup's music switch and language choice, kept for the next start; a pooled
+// The settings popup's music switch and language choice, kept for the next start; a pooled
 // sound's fading stop.
 public class SettingsTests
 {

@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Issues 9 and 10: the game starts on the chooser, and play on an island opens its coloring.
+// The game starts on the chooser, and play on an island opens its coloring.
 public class StartTests
 {
     private static string NewDataDir() => Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());

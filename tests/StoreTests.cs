@@ -7,7 +7,7 @@ using UnityEngine;
 using Xunit;
 using Zenject;
 
-// Issue 17: the full-version offer's purchase button, with the store stand-in (not paid) and the editor's store.
+// The full-version offer's purchase button, with the store stand-in (not paid) and the editor's store.
 public class StoreTests
 {
     private const string Window = "ProjectContext/PopupCamera(Clone)/PopupFullVersion(Clone)/Window";

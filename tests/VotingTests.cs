@@ -5,7 +5,7 @@ using Host;
 using UnityEngine;
 using Xunit;
 
-// Issue 16: the rate popup; a low rating turns into a feedback mail.
+// The rate popup; a low rating turns into a feedback mail.
 public class VotingTests
 {
     private const string Window = "ProjectContext/PopupCamera(Clone)/PopupVoting(Clone)/Window";
