@@ -241,8 +241,7 @@ public class AdvertismentController : SingletonMonoBehaviour<AdvertismentControl
         if (!IsAvailable(adType))
             return false;     
 
-        var isSuccess = _adBehavior.Show(adType);
-        return isSuccess;
+        return _adBehavior.Show(adType);
     }
 
     /// <summary>
@@ -264,8 +263,7 @@ public class AdvertismentController : SingletonMonoBehaviour<AdvertismentControl
         if (!IsAvailable(adType))
             return false;
         
-        var isSuccess = _adBehavior.Show(adType, tag);
-        return isSuccess;
+        return _adBehavior.Show(adType, tag);
     }
 
     /// <summary>

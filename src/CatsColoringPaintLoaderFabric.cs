@@ -12,8 +12,7 @@ public class CatsColoringPaintLoaderFabric
     {
         var loadResource = Resources.Load<ColoringController>(GetCurrentColoringResourcesLoadPath);
         // Each call returns a new instance owned by the caller.
-        var colorSolutionAsset = GameObject.Instantiate(loadResource);
-        return colorSolutionAsset;
+        return GameObject.Instantiate(loadResource);
     }
 
     public string GetCurrentColoringResourcesLoadPath

@@ -435,7 +435,7 @@ public class ColoringController : MonoBehaviour
 
             // GetRandomItem may return null when every group is complete; that case is handled
             // below.
-            var group = _currentScreen.AllObjects.Select(obj => obj).Where(obj2 => !obj2.IsGroupCompleteColoring).ToList().GetRandomItem();
+            var group = _currentScreen.AllObjects.Where(obj => !obj.IsGroupCompleteColoring).ToList().GetRandomItem();
 
             if (group == null) return null;
             return group.transform;

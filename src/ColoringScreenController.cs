@@ -47,7 +47,7 @@ public class ColoringScreenController : MonoBehaviour
     {
         get
         {
-            var result = _screenStages.Select(obj => obj).ToList();
+            var result = _screenStages.ToList();
             result.AddRange(_optionalScreenStages);
             return result;
         }
@@ -133,9 +133,9 @@ public class ColoringScreenController : MonoBehaviour
             return;
         }
 
-        var allItems = _screenStages.Select(obj => obj).ToList();
+        var allItems = _screenStages.ToList();
         allItems.AddRange(_optionalScreenStages);
-        allItems = allItems.FindAll(obj => !previouslyScreenItems.Contains(obj)).ToList();
+        allItems = allItems.FindAll(obj => !previouslyScreenItems.Contains(obj));
 
         // A group marked for ads stops being Free and leaves the next search. If fewer Free groups
         // remain than adsCount, the extra loops find nothing and do nothing.

@@ -45,16 +45,14 @@ public class ColoringUIController : MonoBehaviour {
     public Transform GetLeftPanelRandomButtonForTutorial()
     {
 
-        var button = _paintLeftButtons.GetRandomItem().IconTransform;
-        return button;
+        return _paintLeftButtons.GetRandomItem().IconTransform;
 
     }
 
     public Transform GetRightPanelRandomButtonForTutorial()
     {
 
-        var button = _paintRightButtons.GetRandomItem().IconTransform;
-        return button;
+        return _paintRightButtons.GetRandomItem().IconTransform;
 
     }
 
@@ -63,12 +61,10 @@ public class ColoringUIController : MonoBehaviour {
 
         // Copy the left list so AddRange does not append the right buttons into the serialized
         // left list.
-        List<ColoringUIPaintButton> allPaintButtons = _paintLeftButtons.Select(obj => obj).ToList();
+        List<ColoringUIPaintButton> allPaintButtons = _paintLeftButtons.ToList();
         allPaintButtons.AddRange(_paintRightButtons);
 
-        var button = allPaintButtons.GetRandomItem();
-
-        return button.IconTransform;
+        return allPaintButtons.GetRandomItem().IconTransform;
     }
 
 

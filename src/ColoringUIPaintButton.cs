@@ -44,7 +44,7 @@ public class ColoringUIPaintButton : AbstractButton {
     }
 
     private void MoveInstrumentToTarget () {
-        var instrumentCopy = (tk2dSprite)Instantiate(_instrument);
+        var instrumentCopy = Instantiate(_instrument);
         instrumentCopy.transform.SetParent(_instrument.transform.parent);
         instrumentCopy.transform.position = _instrument.transform.position;
         instrumentCopy.transform.rotation = _instrument.transform.rotation;

@@ -68,7 +68,7 @@ public class IslandProgressVisualizer : MonoBehaviour
         // Started by name so StopCoroutine with the same string can end it.
         StartCoroutine("Fireworks");
 
-        Transform bubbleInstance = (Transform)Instantiate(_bubble);
+        Transform bubbleInstance = Instantiate(_bubble);
         bubbleInstance.SetParent(bubblePivot);
 		bubbleInstance.localPosition = Vector3.zero;
         bubbleInstance.localScale = Vector3.zero;

@@ -13,7 +13,7 @@ public class LabelAnimation : MonoBehaviour {
     void Start () {
         // Quarter, half, quarter time split keeps the swing speed even; with time 2 the legs take
         // 0.5, 1 and 0.5 seconds.
-        var seq = DOTween.Sequence().Append(transform.DOLocalRotate(new Vector3(0, 0, angle/2), time/4, RotateMode.LocalAxisAdd).SetEase(Ease.OutSine))
+        DOTween.Sequence().Append(transform.DOLocalRotate(new Vector3(0, 0, angle/2), time/4, RotateMode.LocalAxisAdd).SetEase(Ease.OutSine))
             .Append(transform.DOLocalRotate(new Vector3(0, 0, -angle), time/2, RotateMode.LocalAxisAdd).SetEase(Ease.InOutSine))
             .Append(transform.DOLocalRotate(new Vector3(0, 0, angle/2), time/4, RotateMode.LocalAxisAdd).SetEase(Ease.InSine))
             .SetLoops(-1).Play();

@@ -30,31 +30,31 @@ public class PopupSettings : PopupScreenFullscreen
         // step taking _stepTime. The callback fires after about 0.75 s.
         var sequence = DOTween.Sequence();
 
-        Sequence sequence1 = sequence.Append(mainBG.SetAlpha(1, _stepTime).SetEase(Ease.OutCubic));
+        sequence.Append(mainBG.SetAlpha(1, _stepTime).SetEase(Ease.OutCubic));
 
-        sequence1.AppendCallback(() => 
+        sequence.AppendCallback(() => 
         {
             // The tweens started here run alongside the sequence, so AppendInterval holds the next
             // step until they finish.
             _buttons.ForEach(obj => obj.DOScale(Vector3.one, _stepTime).SetEase(Ease.OutCubic));
         });
 
-        sequence1.AppendInterval(_stepTime);
+        sequence.AppendInterval(_stepTime);
 
-        sequence1.AppendCallback(() => 
+        sequence.AppendCallback(() => 
         {
             _texts.ForEach(obj => obj.SetAlpha(1, _stepTime).SetEase(Ease.OutCubic));
         });
 
-        sequence1.AppendInterval(_stepTime);
+        sequence.AppendInterval(_stepTime);
 
-        sequence1.AppendCallback(() =>
+        sequence.AppendCallback(() =>
         {
             if (callback != null)
                 callback();
         });
 
-        sequence1.Play();
+        sequence.Play();
 
         // On the first opening the rate button pulses; on later openings the more-games button
         // pulses.
@@ -91,17 +91,17 @@ public class PopupSettings : PopupScreenFullscreen
 
         sequence.AppendInterval(_stepTime);
 
-        Sequence sequence1 = sequence.Append(mainBG.SetAlpha(0, _stepTime).SetEase(Ease.InCubic));
+        sequence.Append(mainBG.SetAlpha(0, _stepTime).SetEase(Ease.InCubic));
 
-        sequence1.AppendInterval(0.1f);
+        sequence.AppendInterval(0.1f);
 
-        sequence1.AppendCallback(() =>
+        sequence.AppendCallback(() =>
         {
             if (callback != null)
                 callback();
         });
 
-        sequence1.Play();
+        sequence.Play();
     }
 
     void OnEnable()

@@ -70,8 +70,7 @@ public class PopupWatchAds : PopupScreenWindow
 			return;
 
 
-		bool adsShown = AdvertismentController.Instance.Show(Advertisment.AdType.Rewarded, _rewardAdsTag);
-		if (adsShown)
+		if (AdvertismentController.Instance.Show(Advertisment.AdType.Rewarded, _rewardAdsTag))
 		{
 			// Restarts polling from zero; the button stays disabled while the ad plays.
 			CancelInvoke("CheckAdsButton");

@@ -126,8 +126,7 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
     /// </summary>
     private void EndLoadHandler(LevelId levelId)
     {
-        List<SoundItem> data = soundsDictionary.Where(a => a.Scenes.Contains(levelId)).ToList();
-        data.ForEach(a => {
+        soundsDictionary.Where(a => a.Scenes.Contains(levelId)).ToList().ForEach(a => {
             LoadSound(a);
         });
     }

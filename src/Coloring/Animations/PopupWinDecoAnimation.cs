@@ -25,7 +25,7 @@ namespace Coloring.Animations
         {
             objts = new List<Transform>();
             // This includes this object's own transform, so it shakes too.
-            objts.AddRange(GetComponentsInChildren<Transform>().ToList());
+            objts.AddRange(GetComponentsInChildren<Transform>());
         }
     }
 }

@@ -33,10 +33,10 @@ namespace Coloring.Animations
         void GetAllSprites()
         {
             _sprites = new List<tk2dBaseSprite>();
-            _sprites.AddRange(GetComponentsInChildren<tk2dBaseSprite>().ToList());
+            _sprites.AddRange(GetComponentsInChildren<tk2dBaseSprite>());
 
             particles = new List<ParticleSystem>();
-            particles.AddRange(GetComponentsInChildren<ParticleSystem>().ToList());
+            particles.AddRange(GetComponentsInChildren<ParticleSystem>());
         }
 
         [ContextMenu("Hide all sprites")]

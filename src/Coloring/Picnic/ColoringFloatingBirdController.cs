@@ -39,9 +39,9 @@ namespace Coloring.Picnic
                     .SetLoops(2, LoopType.Yoyo).SetEase(Ease.Linear).SetDelay(time / 4));
                 // The shoulder dip is delayed by waveDelay, which makes each loop last about
                 // waveDelay + waveTime; with the defaults that is 6 s, against 1 s for the bob.
-                tweens.Insert(0, wingsRoot[1].DOLocalMoveY(wingsRoot[1].transform.localPosition.y - wingShoulderAmplitude, waveTime / 2).SetLoops(2, LoopType.Yoyo)
+                tweens.Insert(0, wingsRoot[1].DOLocalMoveY(wingsRoot[1].localPosition.y - wingShoulderAmplitude, waveTime / 2).SetLoops(2, LoopType.Yoyo)
                     .SetEase(Ease.InOutSine).SetDelay(waveDelay));
-                tweens.Insert(0, wingsRoot[0].DOLocalMoveY(wingsRoot[0].transform.localPosition.y - wingShoulderAmplitude, waveTime / 2).SetLoops(2, LoopType.Yoyo)
+                tweens.Insert(0, wingsRoot[0].DOLocalMoveY(wingsRoot[0].localPosition.y - wingShoulderAmplitude, waveTime / 2).SetLoops(2, LoopType.Yoyo)
                     .SetEase(Ease.InOutSine).SetDelay(waveDelay));
                 tweens.SetLoops(-1);
             }
