@@ -27,7 +27,7 @@ public class AnotherAppsButton : AbstractButton
         // The store page opens only on device builds; in the editor just the event is logged.
         if (Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.Android)
         {
-			Application.OpenURL("https://play.google.com/store/apps/dev?id=0000000000000000000");
+			Application.OpenURL(ServicesIds.PublucherURL);
         }
     }
 }

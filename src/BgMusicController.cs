@@ -25,10 +25,10 @@ public class BgMusicController : MonoBehaviour
             // callback that picks the next one.
             string music = _soundId.FindAll(obj => obj != oldMusic).GetRandomItem();
             SoundManager.PlaySound(music, SoundGroup.music, 
-                "music", false, false, Start);
+                SoundManager.MusicTag, false, false, Start);
             // Each new track is set to the shared static MusicVolume.
             SoundManager.ChangeSoundVolume(SoundKeyType.tag, 
-                "music", MusicVolume, 0);
+                SoundManager.MusicTag, MusicVolume, 0);
             oldMusic = music;
         }
     }

@@ -7,7 +7,7 @@ public class CatsColoringInstaller : MonoInstaller<CatsColoringInstaller>
     {
 		// Project-wide bindings; NonLazy starts the reporter as soon as the context is built.
 		Container.Bind<GameData>().AsSingle();
-        Container.Bind<ColoringsConfigHolder>().FromScriptableObjectResource("Configs/ColoringsConfig").AsSingle();
+        Container.Bind<ColoringsConfigHolder>().FromScriptableObjectResource(ColoringsConfigHolder.ResourcesLoadPath).AsSingle();
         Container.BindInterfacesAndSelfTo<AppTimerCounterReporter>().AsSingle().NonLazy();
         Container.Bind<InvokeMicroService>().FromNewComponentOnNewGameObject().AsSingle();
     }

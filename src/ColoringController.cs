@@ -238,7 +238,7 @@ public class ColoringController : MonoBehaviour
             // Music is lowered while painting and set back to 1 when painting is completed or
             // cancelled.
             BgMusicController.MusicVolume = .2f;
-            SoundManager.ChangeSoundVolume(SoundKeyType.tag, "music", .2f, .5f);
+            SoundManager.ChangeSoundVolume(SoundKeyType.tag, SoundManager.MusicTag, .2f, .5f);
             imageGroupController.StartPaint();
         }
 
@@ -294,7 +294,7 @@ public class ColoringController : MonoBehaviour
             _currentPaintingImageGroupController.DeclinePaint();
 
             BgMusicController.MusicVolume = 1;
-            SoundManager.ChangeSoundVolume(SoundKeyType.tag, "music", 1, .5f);
+            SoundManager.ChangeSoundVolume(SoundKeyType.tag, SoundManager.MusicTag, 1, .5f);
 
             _uiController.HideColoringButtons(ActivateScreen, true);
             _uiController.HideCancelColoringButton();
@@ -323,7 +323,7 @@ public class ColoringController : MonoBehaviour
             _currentPaintingImageGroupController.CompletePaint();
 
             BgMusicController.MusicVolume = 1;
-            SoundManager.ChangeSoundVolume(SoundKeyType.tag, "music", 1, .5f);
+            SoundManager.ChangeSoundVolume(SoundKeyType.tag, SoundManager.MusicTag, 1, .5f);
 
             _uiController.HideColoringButtons(ActivateScreen);
             _uiController.HideCancelColoringButton();

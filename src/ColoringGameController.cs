@@ -95,7 +95,7 @@ public class ColoringGameController : MonoBehaviour
         StartCoroutine("CheckForEndEndGameMelodyPlaying");
         _endGameMelody.Play();
         _endGameMelody.Pause();
-        SoundManager.StopSound(SoundKeyType.tag, "music", 0.2f);
+        SoundManager.StopSound(SoundKeyType.tag, SoundManager.MusicTag, 0.2f);
     }
 
     /// <summary>

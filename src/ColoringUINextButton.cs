@@ -58,7 +58,7 @@ public class ColoringUINextButton : AbstractButton {
 
         // The collider is turned off as the slide starts so the button cannot be tapped while
         // leaving.
-        _catchedTransform.DOMove(_hideWP.position, 0.5f).OnStart(() => {
+        _catchedTransform.DOMove(_hideWP.position, _buttonTweenerTime).OnStart(() => {
             Collider.enabled = false;
         }).SetEase(Ease.Linear).OnComplete (() => {
             if (_mustShowButton) {

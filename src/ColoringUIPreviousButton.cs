@@ -52,7 +52,7 @@ public class ColoringUIPreviousButton : AbstractButton {
             return;
         }
 
-        _catchedTransform.DOMove(_hideWP.position, 0.5f).OnStart(() => {
+        _catchedTransform.DOMove(_hideWP.position, _buttonTweenerTime).OnStart(() => {
             Collider.enabled = false;
         }).SetEase(Ease.Linear).OnComplete (() => {
             if (_mustShowButton) {

@@ -22,6 +22,6 @@ public class RateController : SingletonMonoBehaviour<RateController>
 	void Transition()
 	{
 		RateController.Instance.IsVotingAvailibale.Value = false;
-		Application.OpenURL("market://details?id=com.torravo.kid.e.cats.coloring.book.painting.drawing.kids.boys.girls");
+		Application.OpenURL(ServicesIds.VotingURL);
 	}
 }

@@ -19,7 +19,7 @@ namespace Games.Music {
         
         private SoundConfig _soundConfig;
         
-        private          Instruments  _currentInstrument = 0;
+        private          Instruments  _currentInstrument = Instruments.None;
         
         private bool _playerPrepeared      = false;
         private bool _manualMode           = false;
@@ -101,7 +101,7 @@ namespace Games.Music {
         }
 
         public void Play() {
-            if((int)_currentInstrument == 0) {
+            if(_currentInstrument == Instruments.None) {
                 SetInstrument();
             }
             _manualMode = false;
@@ -121,7 +121,7 @@ namespace Games.Music {
         /// later Play call extends it.
         /// </summary>
         public void Play(float seconds) {
-            if((int)_currentInstrument == 0) {
+            if(_currentInstrument == Instruments.None) {
                 SetInstrument();
             }
             _manualMode = true;
