@@ -106,9 +106,9 @@ public class ColoringScreenController : MonoBehaviour
     /// </summary>
     private void CalculateOptionalStages()
     {
-        var screensCount = _firstEnter ? _optionalScreenStagesCountOnFirstEnter : _optionalScreenStagesCount;
+        var maxStagesCount = _firstEnter ? _optionalScreenStagesCountOnFirstEnter : _optionalScreenStagesCount;
 
-        while (_screenStages.Count + _optionalScreenStages.Count > screensCount)
+        while (_screenStages.Count + _optionalScreenStages.Count > maxStagesCount)
         {
             if (_optionalScreenStages.IsNullOrEmpty())
             {

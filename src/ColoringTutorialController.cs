@@ -13,7 +13,7 @@ public class ColoringTutorialController : MonoBehaviour {
     [SerializeField] private Transform _tutorialObject;
     [SerializeField] private float     _showHelpTime = 10f;
     
-    private float _currentUserDumbTime;
+    private float _currentUserIdleTime;
     private bool  _helpInProgress;
     private bool  _screenTransitionInProgress;
     
@@ -59,9 +59,9 @@ public class ColoringTutorialController : MonoBehaviour {
                 _tutorialObject.gameObject.SetLayerRecursively(buttonTransform.gameObject.layer);
             }
         }else {
-            var paintedObject = _coloringController.GetRandomNotPaintedObject();
+            var notPaintedObject = _coloringController.GetRandomNotPaintedObject();
         
-            if(paintedObject == null) {
+            if(notPaintedObject == null) {
                 // Nothing is left to paint, so help is marked as shown to stop ShowHelp running
                 // every frame.
                 _helpInProgress = true;
@@ -69,8 +69,8 @@ public class ColoringTutorialController : MonoBehaviour {
             }
         
             // The scene object needs a larger depth offset than UI buttons to stay in front.
-            _tutorialObject.transform.position = paintedObject.position - Vector3.forward * 45;
-            _tutorialObject.gameObject.SetLayerRecursively(paintedObject.gameObject.layer);
+            _tutorialObject.transform.position = notPaintedObject.position - Vector3.forward * 45;
+            _tutorialObject.gameObject.SetLayerRecursively(notPaintedObject.gameObject.layer);
         }
 
         if(!_tutorialObject.gameObject.activeSelf) {
@@ -90,7 +90,7 @@ public class ColoringTutorialController : MonoBehaviour {
         _helpInProgress = false;
         // The idle timer resets only when help was in progress, since HideHelp returns early
         // otherwise.
-        _currentUserDumbTime = 0;
+        _currentUserIdleTime = 0;
     }
 
     private void ScreenTransitionStarted() {
@@ -121,15 +121,15 @@ public class ColoringTutorialController : MonoBehaviour {
         // Any touch, click, open popup or screen transition counts as activity and cancels the
         // hint.
         if(Input.touchCount > 0 || Input.GetMouseButtonDown(0) || _popupManager.IsAnyPopupsOpened || _screenTransitionInProgress) {
-            _currentUserDumbTime = 0;
+            _currentUserIdleTime = 0;
             
             HideHelp();
             
             return;
         } else {
-            _currentUserDumbTime += Time.deltaTime;
+            _currentUserIdleTime += Time.deltaTime;
 
-            if(!_helpInProgress && _currentUserDumbTime >= _showHelpTime) {
+            if(!_helpInProgress && _currentUserIdleTime >= _showHelpTime) {
                 ShowHelp();
             }
         }

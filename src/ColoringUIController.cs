@@ -211,8 +211,8 @@ public class ColoringUIController : MonoBehaviour {
     }
 
     private void MoveCamera (Transform pivot, float targetZoomFactor) {
-        var dis = new Vector3(pivot.position.x, pivot.position.y, _mainCamera.transform.position.z);
-        _mainCamera.transform.DOMove(dis, 0.5f).SetEase(Ease.InOutQuad);
+        var targetPosition = new Vector3(pivot.position.x, pivot.position.y, _mainCamera.transform.position.z);
+        _mainCamera.transform.DOMove(targetPosition, 0.5f).SetEase(Ease.InOutQuad);
         DOTween.To(() => {
             return _mainCamera.ZoomFactor;
         }, newZoomFactor => {

@@ -32,12 +32,12 @@ public class PopupFullVersion : PopupScreenWindow
 		OnPopupCloseCallback = OnPurchaseSuccessCallback;
 		OnPurchaseSuccessCallback = null;
 
-		var colors = new List<string>();
-		colors.Add("Number_FV_popup_to_buy_(N)");
+		var parameters = new List<string>();
+		parameters.Add("Number_FV_popup_to_buy_(N)");
 		// Buckets the show count for analytics, e.g. a third show reports "3-5" and a twelfth
 		// reports "11-30".
-		colors.Add(_showCounter.Value <= 1 ? "1" : _showCounter.Value <= 2 ? "2" : _showCounter.Value <= 5 ? "3-5" : _showCounter.Value <= 10 ? "6-10" : _showCounter.Value <= 30 ? "11-30" : "31+");
-		AnalyticsEventSender.LogEventToAppMetrica("BASE", colors);
+		parameters.Add(_showCounter.Value <= 1 ? "1" : _showCounter.Value <= 2 ? "2" : _showCounter.Value <= 5 ? "3-5" : _showCounter.Value <= 10 ? "6-10" : _showCounter.Value <= 30 ? "11-30" : "31+");
+		AnalyticsEventSender.LogEventToAppMetrica("BASE", parameters);
 
 		_popupManager.ClosePopup();
 	}

@@ -92,7 +92,7 @@ public class SoftClosingScroll : MonoBehaviour {
 		// Order matters: the spacing is corrected before the current page is derived from the
 		// scroller's position.
 		OnStart();
-		UnitStartPos();
+		InitStartPos();
 		OnStartMoving();
     }
 
@@ -109,7 +109,7 @@ public class SoftClosingScroll : MonoBehaviour {
         toLeftButton.OnClick -= ToLeft;
     }
 
-    void UnitStartPos() {
+    void InitStartPos() {
         // Derives the starting page from where the scroller already sits; x -16 with _offset -8
         // gives page 2.
         _currentID = Mathf.Abs(Mathf.RoundToInt(_scrollableObject.transform.localPosition.x / _offset));            

@@ -36,7 +36,7 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
     /// </summary>
     private static Dictionary<SoundItem, AudioClip> clipsData = new Dictionary<SoundItem, AudioClip>();
 
-    private static List<SoundItem> soundsDictionary = new List<SoundItem>();
+    private static List<SoundItem> soundItems = new List<SoundItem>();
 
     private static bool SoundsEnabled
     {
@@ -99,7 +99,7 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
         // The pool is built from the prefab with an initial count of 5, parented to this manager.
         soundItemPool = _diContainer.Instantiate<GenericPool<SoundItemPoolObject>>(new object[] { Resources.Load(SoundItemObjectPrefabPath) as GameObject, 5, transform });
 
-        soundsDictionary = SoundConfigLoader.LoadSoundConfig();
+        soundItems = SoundConfigLoader.LoadSoundConfig();
         // Runs the start-of-load step once for the current level so the cache matches it. Clips
         // themselves load lazily on first play.
         StartLoadHandler(_levelCanger.CurrentLevel);
@@ -111,7 +111,7 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
         // active sounds are released.
         soundItemPool.GetAllActiveObjects().Where(a => !a.DontDestroyOnLoad).ToList().ForEach(a => a.ReleaseObject());
 
-        List<SoundItem> nextSceneSounds = soundsDictionary.Where(a => a.Scenes.Contains(levelId)).ToList();
+        List<SoundItem> nextSceneSounds = soundItems.Where(a => a.Scenes.Contains(levelId)).ToList();
 
         // Clips not used by the next scene are dropped from the cache. Clips shared with the next
         // scene stay loaded.
@@ -126,7 +126,7 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
     /// </summary>
     private void EndLoadHandler(LevelId levelId)
     {
-        soundsDictionary.Where(a => a.Scenes.Contains(levelId)).ToList().ForEach(a => {
+        soundItems.Where(a => a.Scenes.Contains(levelId)).ToList().ForEach(a => {
             LoadSound(a);
         });
     }
@@ -156,9 +156,9 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
 
     public static AudioClip GetClip(string key)
     {
-        var audioClip = soundsDictionary.FirstOrDefault(a => a.SoundId == key);
+        var soundItem = soundItems.FirstOrDefault(a => a.SoundId == key);
 
-        return clipsData.TryGetValue(audioClip, out AudioClip clip) ? clip : null;
+        return clipsData.TryGetValue(soundItem, out AudioClip clip) ? clip : null;
     }
 
     private static SoundItemPoolObject GetActiveSound(string key)
@@ -186,7 +186,7 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
             return;
         }
 
-        var soundItem = soundsDictionary.FirstOrDefault(a => a.SoundId == key);
+        var soundItem = soundItems.FirstOrDefault(a => a.SoundId == key);
         if (soundItem == null)
         {
             return;

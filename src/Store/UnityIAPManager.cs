@@ -118,7 +118,7 @@ namespace Store
             );
         }
 
-        protected override void StartPurchase(InAppProduct productId)
+        protected override void StartPurchase(InAppProduct productType)
         {
             // Purchases are dropped until the store is initialized. Progress stays shown, because
             // ConnectionStateChange(true) has already been called.
@@ -126,9 +126,9 @@ namespace Store
             {
                 return;
             }
-            InAppController.DebugMessage(string.Format("Start purchase with id {0}", productId));
+            InAppController.DebugMessage(string.Format("Start purchase with id {0}", productType));
 
-            var productData = _inAppDictionary.GetObject(productId);
+            var productData = _inAppDictionary.GetObject(productType);
             _controller.InitiatePurchase(productData.InAppId);
         }
 

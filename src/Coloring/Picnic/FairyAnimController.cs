@@ -28,10 +28,10 @@ namespace Coloring.Picnic
 
             if (particles != null)
             {
-                var anim = particles.main;
+                var mainModule = particles.main;
                 // Each particle starts with a random colour between white and the current colour
                 // of the sprite, which is read again on every enable.
-                anim.startColor = new ParticleSystem.MinMaxGradient(Color.white, colorFromFrstSprite.color);
+                mainModule.startColor = new ParticleSystem.MinMaxGradient(Color.white, colorFromFrstSprite.color);
                 particles.Play();
             }
         }
